@@ -60,7 +60,7 @@ public class Misc : Item
                     // For TNT, Bonus is the blast radius and damage is fixed at 1000.
                     ApplyTNT(player.transform.position, Bonus);
                     break;
-                case ItemType.ReserveHC:
+                case ItemType.Wrench:
                     HealGen(Bonus);
                     break;
                 case ItemType.Bonus:

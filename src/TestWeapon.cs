@@ -28,7 +28,7 @@ public class TestWeapon : MonoBehaviour {
 		
 		_globalBaseCharacter = globalWeapon.GetComponent<BaseCharacter>();
 		
-		playerMovement = player.GetComponent<Movement>();
+		this.playerMovement = player.GetComponent<Movement>();
 		
 		// Instantiate these prefabs in the hierarchy at runtime:
 		PrefabWeapon1 = Resources.Load("Weapon/"+_globalBaseCharacter.WeaponSlot1) as GameObject;

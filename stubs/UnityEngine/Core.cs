@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static float time, deltaTime, realtimeSinceStartup;
         public static float timeScale = 1;
+        public static int frameCount { get { return Scene.frameCount; } }
 
         internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
 

@@ -1,0 +1,9 @@
+// Scene PlayScene0: the level.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void PlayScene0()
+    {
+    }
+}

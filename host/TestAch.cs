@@ -1,0 +1,9 @@
+// Scene testach: the achievements test screen.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void TestAch()
+    {
+    }
+}

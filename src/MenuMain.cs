@@ -515,8 +515,8 @@ public class MenuMain : MonoBehaviour
 			// cut down to 3.
 			_player.GetPlayerStat(i).BaseValue = PlayerPrefs.GetInt(((StatName)i).ToString(), 0);
             _player.GetPlayerStat(i).BaseValue = Mathf.Clamp(_player.GetPlayerStat(i).BaseValue,1,3);
-            // A missing cost key keeps the stat's current cost (1000 for a new character).
-            _player.GetPlayerStat(i).CostLevelUp = PlayerPrefs.GetInt(((StatName)i).ToString()+" - cost", _player.GetPlayerStat(i).CostLevelUp);
+            // A missing cost key reads as 0.
+            _player.GetPlayerStat(i).CostLevelUp = PlayerPrefs.GetInt(((StatName)i).ToString()+" - cost");
         }
         _player.FreeMoney = PlayerPrefs.GetInt("Money", 0);
         _player.Level = PlayerPrefs.GetInt("Level", 1);

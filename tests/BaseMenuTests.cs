@@ -7,10 +7,13 @@ public class BaseMenuTests
     // Main screen: Buy (150,200), BACK (150,440), Store (1000,200), Stats (1000,450), start (640,620).
     // Stats screen: stat buttons at x 1000, Speed y 170, Health y 260; Back to main (640,630).
 
+    // A saved profile as the game stores it, each stat's cost included.
     static string Prefs(params string[] lines)
     {
         string file = Path.GetTempFileName();
         File.WriteAllLines(file, lines);
+        foreach (string stat in System.Enum.GetNames(typeof(StatName)))
+            File.AppendAllText(file, stat + " - cost\tint\t1000\n");
         return file;
     }
 

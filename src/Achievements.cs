@@ -65,25 +65,15 @@ public static class Achievements
 	/// Helper-function to parse Achievements from OpenFeint Server
     private static void AchievementPropsFetched(Hashtable properties)
     {
-        bool state = false;
-        // is_unlocked must come before id in enumeration order. The state is carried forward, and
-        // Hashtable order is not guaranteed.
-        foreach (DictionaryEntry pair in properties)
+        // Both values are read by key: Hashtable enumeration order is not guaranteed.
+        object state = properties["is_unlocked"];
+        object id = properties["id"];
+        for (byte i = 0; i < Id.Length; i++)
         {
-            if (pair.Key.ToString() == "is_unlocked")
+            if (id != null && Id[i].ToString() == id.ToString())
             {
                 // Null or anything but "True" counts as locked.
-                state = pair.Value != null && pair.Value.ToString() == "True";
-            }
-            else if (pair.Key.ToString() == "id")
-            {
-                for (byte i = 0; i < Id.Length; i++)
-                {
-                    if (Id[i].ToString() == pair.Value.ToString())
-                    {
-                        Unlocked[i] = state;
-                    }
-                }
+                Unlocked[i] = state != null && state.ToString() == "True";
             }
         }
     }

@@ -59,6 +59,7 @@ public class MenuStart : MonoBehaviour
 
         int musicVolume = PlayerPrefs.GetInt("MusicVolume", 100);
         _musicVolume = musicVolume / 100.0f;
+        StartCoroutine(AchivementsInit());
     }
 
     IEnumerator AchivementsInit()

@@ -15,20 +15,12 @@ namespace Gree.Unity
 
         internal static void RaiseAchievementPropertiesFetched(Hashtable properties)
         {
-            DeferredAchievementPropertiesLoaded handler = OnAchievementPropertiesFetched;
-            if (handler != null)
-            {
-                handler(properties);
-            }
+            if (OnAchievementPropertiesFetched != null) OnAchievementPropertiesFetched(properties);
         }
 
         internal static void RaiseAchievementUnlocked(bool result)
         {
-            DeferredResultEventHandler handler = OnAchievementUnlocked;
-            if (handler != null)
-            {
-                handler(result);
-            }
+            if (OnAchievementUnlocked != null) OnAchievementUnlocked(result);
         }
     }
 }

@@ -2,109 +2,41 @@
 // A plain in-memory achievement server for the run; no licence or key is ever checked or made.
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.Globalization;
 using Gree.Unity;
 
 public static class OpenFeint
 {
     private static readonly HashSet<int> unlocked = new HashSet<int>();
 
-    internal static string GameName { get; private set; }
+    /// <summary>The game's name given to Init.</summary>
+    public static string GameName;
 
     public static void Init(string name, string productKey, string productSecret, string appId, int flags)
     {
         GameName = name;
     }
 
+    /// <summary>Marks a numeric id unlocked and answers true; an id that is not a number answers false.</summary>
     public static void UnlockAchievement(string id)
     {
         int number;
-        if (TryParseId(id, out number))
-        {
-            unlocked.Add(number);
-            CallbackFetcherOpenFeint.RaiseAchievementUnlocked(true);
-        }
-        else
-        {
-            CallbackFetcherOpenFeint.RaiseAchievementUnlocked(false);
-        }
+        bool numeric = int.TryParse(id, out number);
+        if (numeric) unlocked.Add(number);
+        CallbackFetcherOpenFeint.RaiseAchievementUnlocked(numeric);
     }
 
     public static void AchievementProperties(int id)
     {
-        AchievementProperties(id.ToString(CultureInfo.InvariantCulture));
+        AchievementProperties(id.ToString());
     }
 
+    /// <summary>Answers with the achievement's id and whether it is unlocked ("True" or "False").</summary>
     public static void AchievementProperties(string id)
     {
-        if (id == null)
-        {
-            id = string.Empty;
-        }
         int number;
-        bool isUnlocked = TryParseId(id, out number) && unlocked.Contains(number);
-
-        // Achievements.AchievementPropsFetched needs "is_unlocked" before "id" when it
-        // enumerates, so the table hands its entries back in the order they were added.
-        Hashtable properties = new PropertiesTable();
-        properties.Add("is_unlocked", isUnlocked ? "True" : "False");
-        properties.Add("title", "Achievement " + id);
-        properties.Add("id", id);
+        Hashtable properties = new Hashtable();
+        properties["id"] = id;
+        properties["is_unlocked"] = int.TryParse(id, out number) && unlocked.Contains(number) ? "True" : "False";
         CallbackFetcherOpenFeint.RaiseAchievementPropertiesFetched(properties);
-    }
-
-    private static bool TryParseId(string id, out int number)
-    {
-        return int.TryParse(id, NumberStyles.Integer, CultureInfo.InvariantCulture, out number);
-    }
-
-    private class PropertiesTable : Hashtable
-    {
-        private readonly ArrayList order = new ArrayList();
-
-        public override void Add(object key, object value)
-        {
-            base.Add(key, value);
-            order.Add(key);
-        }
-
-        public override object this[object key]
-        {
-            get
-            {
-                return base[key];
-            }
-            set
-            {
-                if (!ContainsKey(key))
-                {
-                    order.Add(key);
-                }
-                base[key] = value;
-            }
-        }
-
-        public override void Remove(object key)
-        {
-            base.Remove(key);
-            order.Remove(key);
-        }
-
-        public override void Clear()
-        {
-            base.Clear();
-            order.Clear();
-        }
-
-        public override IDictionaryEnumerator GetEnumerator()
-        {
-            ListDictionary entries = new ListDictionary();
-            foreach (object key in order)
-            {
-                entries.Add(key, base[key]);
-            }
-            return entries.GetEnumerator();
-        }
     }
 }

@@ -24,6 +24,7 @@ public static partial class Scenes
         Engine.RegisterScene("testach", TestAch);
         Engine.RegisterScene("SocialSample", SocialSampleScene);
         Engine.RegisterScene("testpath", TestPath);
+        AchievementAssets();
     }
 
     /// <summary>A camera; the main one carries the tag MainCamera and a GUILayer.</summary>

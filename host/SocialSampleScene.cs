@@ -5,5 +5,6 @@ public static partial class Scenes
 {
     static void SocialSampleScene()
     {
+        Host.Add<SocialSample>(Camera("Main Camera", "MainCamera", new Vector3(0, 10, 0), Quaternion.Euler(90, 0, 0)));
     }
 }

@@ -3,20 +3,16 @@ using UnityEngine;
 /// <summary>
 /// Base of the plugin test screens: Start sets the screen up, OnGUI draws it, and the helpers lay
 /// out a title bar, a menu window of buttons and a scrolling list of groups, each with a button
-/// that runs its executor.
+/// that runs its executor. Rows and buttons are 30 high, so every topic fits without scrolling.
 /// </summary>
 public abstract class BaseUI : MonoBehaviour
 {
 	protected const float modelScreenWidth = 1280;
-	protected const float titleBarHeight = 60;
 	protected const float menuTopMargin = 70;
 	protected const float menuWindowHeight = 100;
 	protected const float subMenuTopMargin = 180;
 	protected const float subMenuHeight = 530;
 	protected const float groupHeightSeparator = 10;
-	private const float rowHeight = 40;
-	private const float buttonHeight = 50;
-	private const float groupWidth = modelScreenWidth - 60;
 	
 	protected string viewTopicTitle = "";
 	protected float scrollViewSize;
@@ -41,7 +37,7 @@ public abstract class BaseUI : MonoBehaviour
 	protected Rect menuButtonRectForButton(int i)
 	{
 		float width = (modelScreenWidth - 40) / 3;
-		return new Rect(10 + i * (width + 10), 30, width, buttonHeight);
+		return new Rect(10 + i * (width + 10), 30, width, 50);
 	}
 	
 	/// <summary>
@@ -49,9 +45,9 @@ public abstract class BaseUI : MonoBehaviour
 	/// </summary>
 	protected bool DrawTitleBar(string title, string subtitle, bool showBack)
 	{
-		GUI.Box(new Rect(0, 0, modelScreenWidth, titleBarHeight), title);
-		GUI.Label(new Rect(modelScreenWidth / 2, titleBarHeight / 2, modelScreenWidth / 2, titleBarHeight / 2), subtitle);
-		return showBack && GUI.Button(new Rect(10, 10, 100, titleBarHeight - 20), "Back");
+		GUI.Box(new Rect(0, 0, modelScreenWidth, 60), title);
+		GUI.Label(new Rect(modelScreenWidth / 2, 30, modelScreenWidth / 2, 30), subtitle);
+		return showBack && GUI.Button(new Rect(10, 10, 100, 40), "Back");
 	}
 	
 	/// <summary>
@@ -61,9 +57,9 @@ public abstract class BaseUI : MonoBehaviour
 	protected Vector2 scrollView(Vector2 position, int count, float height)
 	{
 		if (height <= 0)
-			height = count * (buttonHeight + rowHeight + groupHeightSeparator);
+			height = count * 80;
 		Rect area = new Rect(10, 30, modelScreenWidth - 20, subMenuHeight - 40);
-		return GUI.BeginScrollView(area, position, new Rect(0, 0, groupWidth, height));
+		return GUI.BeginScrollView(area, position, new Rect(0, 0, modelScreenWidth - 40, height));
 	}
 	
 	/// <summary>
@@ -71,11 +67,10 @@ public abstract class BaseUI : MonoBehaviour
 	/// </summary>
 	protected float drawGroup(string title, string label, float top, IExecutor executor)
 	{
-		float height = rowHeight + buttonHeight + groupHeightSeparator;
-		GUI.Box(new Rect(0, top, groupWidth, height), title);
-		if (GUI.Button(new Rect(10, top + rowHeight - 5, 300, buttonHeight), label))
+		GUI.Box(new Rect(0, top, modelScreenWidth - 40, 70), title);
+		if (GUI.Button(new Rect(10, top + 30, 300, 30), label))
 			executor.execute();
-		return height + groupHeightSeparator;
+		return 70 + groupHeightSeparator;
 	}
 	
 	/// <summary>
@@ -85,17 +80,17 @@ public abstract class BaseUI : MonoBehaviour
 	protected float drawGroupWithInput(string title, string label, float top, IInputExecutor executor, string[,] rows)
 	{
 		int count = rows.GetLength(0);
-		float height = rowHeight * (count + 1) + buttonHeight + groupHeightSeparator;
-		GUI.Box(new Rect(0, top, groupWidth, height), title);
+		float height = 30 * (count + 2) + 10;
+		GUI.Box(new Rect(0, top, modelScreenWidth - 40, height), title);
 		object[] values = new object[count];
 		for (int i = 0; i < count; i++)
 		{
-			float y = top + rowHeight * (i + 1);
-			GUI.Label(new Rect(10, y, 290, rowHeight - 5), rows[i, 0]);
-			rows[i, 1] = GUI.TextField(new Rect(310, y, groupWidth - 320, rowHeight - 5), rows[i, 1]);
+			float y = top + 30 * (i + 1);
+			GUI.Label(new Rect(10, y, 290, 25), rows[i, 0]);
+			rows[i, 1] = GUI.TextField(new Rect(310, y, modelScreenWidth - 360, 25), rows[i, 1]);
 			values[i] = rows[i, 1];
 		}
-		if (GUI.Button(new Rect(10, top + rowHeight * (count + 1), 300, buttonHeight), label))
+		if (GUI.Button(new Rect(10, top + 30 * (count + 1), 300, 30), label))
 			executor.execute(values);
 		return height + groupHeightSeparator;
 	}

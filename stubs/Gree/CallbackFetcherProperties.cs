@@ -9,22 +9,20 @@ namespace Gree.Unity
         public delegate void PropertiesLoadedHandler(bool success);
 
         private static PropertiesLoadedHandler propertiesLoaded;
-        private static bool pluginCreated;
-        private static bool propertiesFired;
+        private static GreePluginStarter plugin;
 
-        // The first subscriber starts the plugin; OnPropertiesLoaded(true) fires once, from
-        // GreePluginStarter.Start. Later subscribers are only added.
+        // A subscriber starts the plugin when it is not running; OnPropertiesLoaded(true) fires
+        // once, from the plugin's Start.
         public static event PropertiesLoadedHandler OnPropertiesLoaded
         {
             add
             {
                 propertiesLoaded += value;
-                if (!pluginCreated)
+                if (!plugin)
                 {
-                    pluginCreated = true;
                     GameObject go = new GameObject("GreePlugin");
                     UnityEngine.Object.DontDestroyOnLoad(go);
-                    go.AddComponent<GreePluginStarter>();
+                    plugin = go.AddComponent<GreePluginStarter>();
                 }
             }
             remove
@@ -35,15 +33,9 @@ namespace Gree.Unity
 
         internal static void RaisePropertiesLoaded()
         {
-            if (propertiesFired)
+            if (propertiesLoaded != null)
             {
-                return;
-            }
-            propertiesFired = true;
-            PropertiesLoadedHandler handler = propertiesLoaded;
-            if (handler != null)
-            {
-                handler(true);
+                propertiesLoaded(true);
             }
         }
     }

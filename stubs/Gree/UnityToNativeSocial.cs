@@ -65,10 +65,6 @@ namespace Gree.Unity
 
         private static void Answer(BasicCallback callback, bool succeeded)
         {
-            if (callback == null)
-            {
-                return;
-            }
             if (succeeded)
             {
                 callback.OnSucceed();

@@ -108,7 +108,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
-            if (inScene && !Scene.loading && _transform != null && activeInHierarchy) Scene.AwakeComponent(c);
+            if (inScene && !Scene.loading && activeInHierarchy) Scene.AwakeComponent(c);
             return c;
         }
 

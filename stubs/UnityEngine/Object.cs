@@ -65,7 +65,9 @@ namespace UnityEngine
         {
             this.name = name;
             inScene = !Scene.assetMode;
-            _transform = AddComponent<Transform>();
+            _transform = new Transform();
+            _transform.gameObject = this;
+            components.Add(_transform);
             if (inScene) Scene.objects.Add(this);
         }
 

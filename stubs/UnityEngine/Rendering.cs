@@ -172,6 +172,7 @@ namespace UnityEngine
 
     public class GUILayer : Behaviour
     {
+        // The frontmost element (highest z) under the point.
         public GUIElement HitTest(Vector3 screenPosition)
         {
             GUIElement hit = null;
@@ -179,7 +180,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
-                    if (c is GUIElement && ((GUIElement)c).HitTest(screenPosition)) hit = (GUIElement)c;
+                    if (c is GUIElement && ((GUIElement)c).HitTest(screenPosition) && (hit == null || c.transform.position.z >= hit.transform.position.z)) hit = (GUIElement)c;
             }
             return hit;
         }

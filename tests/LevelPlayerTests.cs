@@ -44,6 +44,7 @@ public class LevelPlayerTests
         Assert.False(hand.weapon2.activeSelf);
         Assert.Contains("object MP5(Clone)", run.Screen());
         Assert.DoesNotContain("HRifle", run.Screen());
+        foreach (string w in Enum.GetNames(typeof(WeaponName))) Assert.NotNull(Resources.Load("Weapon/" + w));
 
         AudioSource music = GameObject.Find("__GameMaster").audio;
         Assert.True(music.isPlaying);
@@ -56,6 +57,7 @@ public class LevelPlayerTests
         Assert.Same(track, music.clip);
         run.Do("wait 26");
         Assert.True(music.isPlaying);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

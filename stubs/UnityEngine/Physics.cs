@@ -79,7 +79,7 @@ namespace UnityEngine
                     flags |= axis == 1 ? (motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
                 }
             }
-            foreach (Collider c in hits) Scene.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized });
+            foreach (Collider c in hits) Scene.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = c });
             return flags;
         }
     }
@@ -90,7 +90,6 @@ namespace UnityEngine
     public class ControllerColliderHit
     {
         public Collider collider;
-        public Vector3 moveDirection;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }

@@ -12,6 +12,7 @@ public static partial class Scenes
     static void RegisterLevel()
     {
         RegisterWeapons();
+        RegisterItems();
         Resources.Register("Effects/FloatText", Engine.Asset(() => Text<FloatText>("FloatText")));
         Resources.Register("Effects/MessageText", Engine.Asset(() => Text<MessageText>("MessageText")));
         playerPrefab = Engine.Asset(Player);
@@ -61,6 +62,7 @@ public static partial class Scenes
         generator.AddComponent<Health>().maxHealth = 1000;
         foreach (Vector3 p in new[] { new Vector3(-6, 16, -6), new Vector3(6, 16, -6), new Vector3(0, 16, 6) })
             new GameObject("PlayerSpawnPoint") { tag = "PlayerSpawnPoint" }.transform.position = p;
+        HealPoint(new Vector3(-8, 16, 6));
     }
 
     static GameObject Solid(string name, Vector3 position, Vector3 size)
@@ -135,6 +137,7 @@ public static partial class Scenes
         GameObject p = new GameObject("Player");
         p.tag = "Player";
         p.layer = 8;
+        p.AddComponent<BaseCharacter>(); // what Mine reads the level and ExplosiveRange from
         p.AddComponent<BoxCollider>().size = new Vector3(0.6f, 2, 0.6f);
         p.AddComponent<Rigidbody>();
         p.AddComponent<AudioSource>();

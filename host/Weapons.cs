@@ -38,6 +38,9 @@ M2          test    100 2/4   0.08 55 25-35 40 4.5 0.4 2.5 -";
     static void RegisterWeapons()
     {
         bullets["test"] = Engine.Asset(() => Bullet<testbullet>("Bullet"));
+        bullets["sniper"] = Engine.Asset(() => Bullet<SniperBullet>("SniperBullet"));
+        bullets["shotgun"] = Engine.Asset(Shotgun);
+        bullets["grenade"] = Engine.Asset(Grenade);
         GameObject shell = Engine.Asset(() =>
         {
             GameObject s = new GameObject("Shell");
@@ -65,6 +68,27 @@ M2          test    100 2/4   0.08 55 25-35 40 4.5 0.4 2.5 -";
         b.AddComponent<AmmoData>();
         b.AddComponent<T>();
         return b;
+    }
+
+    // The shotgun shell: it splits into pellets (test bullets) when it starts.
+    static GameObject Shotgun()
+    {
+        GameObject s = Bullet<ShotgunBullet>("ShotgunBullet");
+        ShotgunBullet shell = s.GetComponent<ShotgunBullet>();
+        shell.pellet = Bullet<testbullet>("Pellet");
+        shell.pelletCount = 6;
+        return s;
+    }
+
+    // The 40 mm grenade with its smoke trace, left behind when it explodes.
+    static GameObject Grenade()
+    {
+        GameObject g = Bullet<Grenade40mm>("Grenade40mm");
+        Grenade40mm grenade = g.GetComponent<Grenade40mm>();
+        grenade.ExplosiveRadius = 3;
+        grenade.ExplosiveRangeBonus = 0.5f;
+        Child("trace", g, new Vector3(0, 0, -0.3f)).AddComponent<ParticleEmitter>();
+        return g;
     }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

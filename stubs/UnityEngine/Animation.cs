@@ -28,6 +28,8 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip;
+        // Plays the default clip when the object enters the scene (off unless a prefab sets it).
+        public bool playAutomatically;
         List<AnimationState> states = new List<AnimationState>();
 
         public void AddClip(AnimationClip clip, string newName)

@@ -142,6 +142,8 @@ namespace UnityEngine
 
         internal static void AwakeComponent(Component c)
         {
+            Animation anim = c as Animation;
+            if (anim != null && anim.playAutomatically) anim.Play();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.awoken) return;
             mb.awoken = true;
@@ -279,6 +281,7 @@ namespace UnityEngine
                 foreach (GameObject g in tree)
                     foreach (Component c in g.components.ToArray())
                         if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, "OnDestroy", null, false);
+            tree = new List<GameObject>(go.Tree()); // a child detached in OnDestroy stays
             foreach (GameObject g in tree)
             {
                 g.destroyed = true;

@@ -1,0 +1,245 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ItemTests
+{
+    // The level as the base menu leaves it (two slot weapons, every stat at 1), no bonus held, a
+    // stand-in heat wave if the level has none, and the player placed at (x, z).
+    static Run Level(float x, float z, string slot1 = "MP5", bool android = false)
+    {
+        Run run = new Run("LocStart", android);
+        GameObject go = new GameObject("BaseChar");
+        BaseCharacter c = go.AddComponent<BaseCharacter>();
+        Object.DontDestroyOnLoad(go);
+        c.WeaponSlot1 = slot1;
+        c.WeaponSlot2 = "HRifle";
+        for (int i = 0; i < Enum.GetValues(typeof(StatName)).Length; i++) c.GetPlayerStat(i).BaseValue = 1;
+        ControlsData.LastTap = ControlsData.CurBonus = 0;
+        ControlsData.BonusCount = 0;
+        ControlsData.MoveVector = Vector3.zero;
+        Application.LoadLevel("PlayScene0");
+        if (!Resources.Load("Effects/HeatWave"))
+            Resources.Register("Effects/HeatWave", Engine.Asset(() => new GameObject("HeatWave").AddComponent<ParticleEmitter>().gameObject));
+        run.Do("wait 0.1");
+        Player.position = new Vector3(x, 16, z);
+        run.Do("wait 2");
+        return run;
+    }
+
+    static Transform Player { get { return GameObject.Find("Player").transform; } }
+    static GameObject Blood = Engine.Asset(() => new GameObject("Blood").AddComponent<AudioSource>().gameObject);
+
+    // A plain mob: tag Mob, layer 8, a body standing on the ground, health.
+    static Health Mob(float x, float z, int hp = 100)
+    {
+        GameObject m = new GameObject("Mob") { tag = "Mob", layer = 8 };
+        m.transform.position = new Vector3(x, 16, z);
+        m.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        m.AddComponent<Rigidbody>();
+        Health h = m.AddComponent<Health>();
+        h.maxHealth = h._curHealth = hp;
+        h.deathEffect = Blood;
+        return h;
+    }
+
+    // Drops an item ahead of the player and walks into it.
+    static string Take(Run run, string item, float ahead = 1.5f)
+    {
+        Object.Instantiate(Resources.Load("Items/" + item), Player.position + Vector3.forward * ahead, Quaternion.identity);
+        return run.Do("hold UpArrow 0.3", "screen");
+    }
+
+    static int Stat(string name) { return GameObject.Find("__LevelStatistic").GetComponent<LevelStatistic>().GetLevelStat(name).BaseValue; }
+
+    [Fact]
+    public void WalkingIntoPickupsHealsRefillsRepairsBlastsAndGivesBonuses()
+    {
+        Run run = Level(-10, -12);
+        Health hp = Player.GetComponent<Health>(), gen = GameObject.FindGameObjectWithTag("Generator").GetComponent<Health>();
+        hp.ApplyDamage(50);
+        gen.ApplyDamage(150);
+        Assert.Contains("\"+25\" RGBA(0.000, 1.000, 0.000, 1.000)", Take(run, "SmallHealPack"));
+        Assert.Equal(85, hp.CurrentHealth);
+        Take(run, "LargeHealPack");
+        Assert.Equal(110, hp.CurrentHealth);
+        Assert.Contains("\"6/30\"", Take(run, "AmmoBox"));
+        Weapon mp5 = GameObject.FindGameObjectWithTag("Weapon").GetComponent<Weapon>();
+        mp5.CurCapacityCount = 8;
+        mp5.CurAmmo = 3;
+        Assert.Contains("\"8/30\"", Take(run, "AmmoBox"));
+        Take(run, "Wrench");
+        Assert.Equal(950, gen.CurrentHealth);
+
+        Health near = Mob(Player.position.x - 2.5f, Player.position.z + 1.5f), far = Mob(Player.position.x - 9, Player.position.z + 1.5f);
+        Take(run, "TNT");
+        Assert.False(near);
+        Assert.Equal(100, far.CurrentHealth);
+
+        Take(run, "MineBonus");
+        string screen = Take(run, "MineBonus");
+        Assert.Contains("guitexture BonusButton (1062,324,198,180) [MineSlot]", screen);
+        Assert.Contains("\"X2\"", screen);
+        Assert.Contains("\"X1\"", Take(run, "TurretBonus"));
+
+        Transform left = ((GameObject)Object.Instantiate(Resources.Load("Items/Wrench"), new Vector3(20, 16, 20), Quaternion.identity)).transform;
+        run.Do("wait 0.5");
+        Assert.InRange(left.eulerAngles.y, 29, 31);
+        run.Do("wait 9.6");
+        Assert.False(left);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheBonusButtonPlacesMinesThatBlinkAndBlowUpTheMobsThatWalkIn()
+    {
+        Run run = Level(0, -8);
+        Take(run, "MineBonus");
+        Take(run, "MineBonus");
+        Assert.Contains("\"X1\"", run.Do("click 1160 420", "screen"));
+        GameObject mine = GameObject.Find("Mine(Clone)");
+        Assert.Equal(1, Vector3.Distance(mine.transform.position, Player.position), 3);
+        Assert.Contains("object Center", run.Screen());
+        Assert.Contains("RGBA(0.000, 0.000, 0.000, 1.000)", run.Do("wait 0.5", "screen"));
+        string screen = run.Do("wait 0.5", "click 1160 420", "screen");
+        Assert.DoesNotContain("BonusButton", screen);
+        Assert.Equal(2, Regex.Matches(screen, "object Center").Count);
+
+        Vector3 at = mine.transform.position;
+        Health walker = Mob(at.x + 3, at.z), near = Mob(at.x, at.z + 4), far = Mob(at.x - 7, at.z - 2);
+        run.Do("wait 0.1");
+        walker.transform.position = new Vector3(at.x, 16, at.z);
+        run.Do("wait 0.1");
+        Assert.False(walker || near || mine);
+        Assert.Equal(100, far.CurrentHealth);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ATappedTurretDeploysShootsTheMobItsLevelScaledBulletsThenFoldsAndExplodes()
+    {
+        Run run = Level(0, -8, android: true);
+        PlayerPrefs.SetInt("Level", 2);
+        Take(run, "TurretBonus", 0);
+        Health mob = Mob(2, -5, 1000), away = Mob(-20, -8, 1000);
+        mob.rigidbody.isKinematic = true;
+        run.Do("touch 1 1160 420 Began", "wait 0.02");
+        GameObject turret = GameObject.Find("MobileTurret(Clone)");
+        Assert.Equal(new Vector3(0, 16, -7), turret.transform.position);
+        Assert.DoesNotContain("BonusButton", run.Do("wait 1.5", "screen"));
+        Assert.True(turret.animation.IsPlaying("Decompress"));
+        Assert.Equal(1000, mob.CurrentHealth);
+        run.Do("wait 7");
+        Assert.False(turret);
+        Assert.InRange(1000 - mob.CurrentHealth, 500, 700);
+        Assert.Equal(1000, away.CurrentHealth);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheHealPointHealsOnEntryThenRestsWhileItsEffectFollowsThePlayer()
+    {
+        Run run = Level(-8, 3);
+        Health hp = Player.GetComponent<Health>();
+        hp.ApplyDamage(60);
+        Assert.DoesNotContain("HealEffect", run.Screen());
+        Assert.Contains("object HealEffect", run.Do("wait 8", "screen"));
+        string screen = run.Do("hold UpArrow 0.4", "hold LeftArrow 0.1", "screen");
+        Assert.Equal(83, hp.CurrentHealth);
+        Assert.DoesNotContain("HealEffect", screen);
+        Assert.Equal(Player.position, GameObject.Find("PlayerEffect").transform.position);
+        Assert.DoesNotContain("PlayerEffect", run.Do("wait 2", "screen"));
+        Assert.Equal(83, hp.CurrentHealth);
+        run.Do("wait 8");
+        Assert.Equal(110, hp.CurrentHealth);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheSniperBulletPiercesMobsAndCountsOneAccurateShot()
+    {
+        Run run = Level(8, -8);
+        Health a = Mob(8, -4), b = Mob(8, -1.5f);
+        run.Do("key Q", "click 640 60", "wait 1");
+        Assert.InRange(a.CurrentHealth, 41, 60);
+        Assert.InRange(b.CurrentHealth, 41, 60);
+        Assert.Equal(1, Stat("ShotsPerformed"));
+        Assert.Equal(1, Stat("ShotsAccurate"));
+    }
+
+    [Fact]
+    public void TheShotgunShellSplitsIntoPelletsOrAtPointBlankDealsThemAllAtOnce()
+    {
+        Run run = Level(8, -8, "Obrez");
+        Health far = Mob(8, -3);
+        Assert.Equal(6, Regex.Matches(run.Do("click 640 60", "screen"), "object Pellet ").Count);
+        run.Do("wait 1");
+        Assert.InRange(far.CurrentHealth, 1, 94);
+        Health close = Mob(8, -6.7f);
+        string screen = run.Do("wait 0.1", "click 640 60", "screen");
+        Assert.Equal(40, close.CurrentHealth);
+        Assert.DoesNotContain("Pellet", screen);
+        Assert.Equal(12, Stat("ShotsPerformed"));
+    }
+
+    [Fact]
+    public void TheGrenadeExplodesOnImpactWithItsRangeBonusOrAtItsRange()
+    {
+        Run run = Level(8, -8, "M79");
+        Health hit = Mob(8, -2.3f), side = Mob(9.6f, -2.3f), bonus = Mob(8, 0.85f), away = Mob(8, 1.5f);
+        run.Do("click 640 60", "wait 0.5");
+        Assert.InRange(hit.CurrentHealth, 21, 40);
+        Assert.InRange(side.CurrentHealth, 21, 40);
+        Assert.InRange(bonus.CurrentHealth, 21, 40);
+        Assert.Equal(100, away.CurrentHealth);
+        Assert.NotEqual(Vector3.zero, side.rigidbody.velocity);
+        GameObject trace = GameObject.Find("trace");
+        Assert.Null(trace.transform.parent);
+        Assert.Equal(new[] { 1, 1 }, new[] { Stat("ShotsPerformed"), Stat("ShotsAccurate") });
+        run.Do("wait 3", "click 640 700", "wait 2");
+        Assert.False(trace);
+        Assert.Equal(new[] { 2, 1 }, new[] { Stat("ShotsPerformed"), Stat("ShotsAccurate") });
+    }
+
+    static GameObject Fx<T>(float clip, Vector3 at) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = at;
+        go.AddComponent<AudioSource>().clip = clip > 0 ? new AudioClip("Sound", clip) : null;
+        go.AddComponent<T>();
+        return go;
+    }
+
+    [Fact]
+    public void EffectsLastAsTheirSoundRiseStayCentredSelfDestructSwitchOffAndSpin()
+    {
+        Run run = Level(0, -8);
+        GameObject boom = Fx<Explosion>(0.5f, Vector3.zero), mess = Fx<BloodyMess>(0.5f, Vector3.zero), dry = Fx<BloodyMess>(0, Vector3.zero);
+        GameObject gone = Fx<SelfDestruct>(0, Vector3.zero), off = Fx<DisableGameObject>(0, Vector3.zero), fan = Fx<GeneratorFan>(0, Vector3.zero);
+        GameObject text = Fx<FloatText>(0, new Vector3(0, 17, 0)), message = Fx<MessageText>(0, Vector3.zero), shell = Fx<ContactSound>(0, new Vector3(0, 19, -4));
+        GameObject blood = new GameObject("Blood"), part = new GameObject("Part");
+        blood.transform.parent = dry.transform;
+        part.transform.parent = off.transform;
+        fan.GetComponent<GeneratorFan>().RotationSpeed = 90;
+        shell.AddComponent<Rigidbody>();
+        shell.AddComponent<BoxCollider>();
+        run.Do("wait 0.4", "hold D 0.1");
+        Assert.True(boom && mess);
+        Assert.False(off.activeSelf || part.activeSelf);
+        Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 15)), message.transform.position);
+        run.Do("wait 0.2");
+        Assert.False(boom || mess);
+        Object.Destroy(blood);
+        run.Do("wait 0.1");
+        Assert.False(dry);
+        Assert.InRange(fan.transform.eulerAngles.z, 73, 75);
+        Assert.InRange(text.transform.position.y, 17.3f, 18.5f);
+        Assert.True(gone);
+        run.Do("wait 2.4");
+        Assert.False(gone);
+        Assert.Equal(15.5f, shell.transform.position.y, 2);
+        Assert.Empty(Engine.Errors);
+    }
+}

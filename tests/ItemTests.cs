@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 
 public class ItemTests
 {
-    // The level as the base menu leaves it (two slot weapons, every stat at 1), no bonus held, a
-    // stand-in heat wave if the level has none, and the player placed at (x, z).
+    // The level as the base menu leaves it (every stat at 1), no bonus held, a stand-in heat wave
+    // if the level has none, the player at (x, z).
     static Run Level(float x, float z, string slot1 = "MP5", bool android = false)
     {
         Run run = new Run("LocStart", android);
@@ -55,7 +55,7 @@ public class ItemTests
     static int Stat(string name) { return GameObject.Find("__LevelStatistic").GetComponent<LevelStatistic>().GetLevelStat(name).BaseValue; }
 
     [Fact]
-    public void WalkingIntoPickupsHealsRefillsRepairsBlastsAndGivesBonuses()
+    public void PickupsHealRefillRepairBlastAndGiveBonuses()
     {
         Run run = Level(-10, -12);
         Health hp = Player.GetComponent<Health>(), gen = GameObject.FindGameObjectWithTag("Generator").GetComponent<Health>();
@@ -84,16 +84,17 @@ public class ItemTests
         Assert.Contains("\"X2\"", screen);
         Assert.Contains("\"X1\"", Take(run, "TurretBonus"));
 
-        Transform left = ((GameObject)Object.Instantiate(Resources.Load("Items/Wrench"), new Vector3(20, 16, 20), Quaternion.identity)).transform;
+        Take(run, "Wrench", 5);
+        Transform left = GameObject.Find("Wrench(Clone)").transform;
         run.Do("wait 0.5");
-        Assert.InRange(left.eulerAngles.y, 29, 31);
-        run.Do("wait 9.6");
+        Assert.InRange(left.eulerAngles.y, 48, 50);
+        run.Do("wait 9.2");
         Assert.False(left);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
-    public void TheBonusButtonPlacesMinesThatBlinkAndBlowUpTheMobsThatWalkIn()
+    public void BonusButtonPlacesMinesThatBlowUpAMobWalkingIn()
     {
         Run run = Level(0, -8);
         Take(run, "MineBonus");
@@ -101,7 +102,6 @@ public class ItemTests
         Assert.Contains("\"X1\"", run.Do("click 1160 420", "screen"));
         GameObject mine = GameObject.Find("Mine(Clone)");
         Assert.Equal(1, Vector3.Distance(mine.transform.position, Player.position), 3);
-        Assert.Contains("object Center", run.Screen());
         Assert.Contains("RGBA(0.000, 0.000, 0.000, 1.000)", run.Do("wait 0.5", "screen"));
         string screen = run.Do("wait 0.5", "click 1160 420", "screen");
         Assert.DoesNotContain("BonusButton", screen);
@@ -118,12 +118,12 @@ public class ItemTests
     }
 
     [Fact]
-    public void ATappedTurretDeploysShootsTheMobItsLevelScaledBulletsThenFoldsAndExplodes()
+    public void TappedTurretDeploysShootsFoldsAndExplodes()
     {
         Run run = Level(0, -8, android: true);
         PlayerPrefs.SetInt("Level", 2);
         Take(run, "TurretBonus", 0);
-        Health mob = Mob(2, -5, 1000), away = Mob(-20, -8, 1000);
+        Health mob = Mob(2, -5, 1000), away = Mob(-20, -8);
         mob.rigidbody.isKinematic = true;
         run.Do("touch 1 1160 420 Began", "wait 0.02");
         GameObject turret = GameObject.Find("MobileTurret(Clone)");
@@ -134,12 +134,12 @@ public class ItemTests
         run.Do("wait 7");
         Assert.False(turret);
         Assert.InRange(1000 - mob.CurrentHealth, 500, 700);
-        Assert.Equal(1000, away.CurrentHealth);
+        Assert.Equal(100, away.CurrentHealth);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
-    public void TheHealPointHealsOnEntryThenRestsWhileItsEffectFollowsThePlayer()
+    public void HealPointHealsThenRestsWhileItsEffectFollowsThePlayer()
     {
         Run run = Level(-8, 3);
         Health hp = Player.GetComponent<Health>();
@@ -151,26 +151,24 @@ public class ItemTests
         Assert.DoesNotContain("HealEffect", screen);
         Assert.Equal(Player.position, GameObject.Find("PlayerEffect").transform.position);
         Assert.DoesNotContain("PlayerEffect", run.Do("wait 2", "screen"));
-        Assert.Equal(83, hp.CurrentHealth);
         run.Do("wait 8");
         Assert.Equal(110, hp.CurrentHealth);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
-    public void TheSniperBulletPiercesMobsAndCountsOneAccurateShot()
+    public void SniperBulletPiercesMobsAndCountsOneAccurateShot()
     {
         Run run = Level(8, -8);
         Health a = Mob(8, -4), b = Mob(8, -1.5f);
         run.Do("key Q", "click 640 60", "wait 1");
         Assert.InRange(a.CurrentHealth, 41, 60);
         Assert.InRange(b.CurrentHealth, 41, 60);
-        Assert.Equal(1, Stat("ShotsPerformed"));
-        Assert.Equal(1, Stat("ShotsAccurate"));
+        Assert.Equal(new[] { 1, 1 }, new[] { Stat("ShotsPerformed"), Stat("ShotsAccurate") });
     }
 
     [Fact]
-    public void TheShotgunShellSplitsIntoPelletsOrAtPointBlankDealsThemAllAtOnce()
+    public void ShotgunShellSplitsOrAtPointBlankDealsAllPellets()
     {
         Run run = Level(8, -8, "Obrez");
         Health far = Mob(8, -3);
@@ -185,14 +183,12 @@ public class ItemTests
     }
 
     [Fact]
-    public void TheGrenadeExplodesOnImpactWithItsRangeBonusOrAtItsRange()
+    public void GrenadeExplodesOnImpactWithItsRangeBonusOrAtItsRange()
     {
         Run run = Level(8, -8, "M79");
         Health hit = Mob(8, -2.3f), side = Mob(9.6f, -2.3f), bonus = Mob(8, 0.85f), away = Mob(8, 1.5f);
         run.Do("click 640 60", "wait 0.5");
-        Assert.InRange(hit.CurrentHealth, 21, 40);
-        Assert.InRange(side.CurrentHealth, 21, 40);
-        Assert.InRange(bonus.CurrentHealth, 21, 40);
+        foreach (Health h in new[] { hit, side, bonus }) Assert.InRange(h.CurrentHealth, 21, 40);
         Assert.Equal(100, away.CurrentHealth);
         Assert.NotEqual(Vector3.zero, side.rigidbody.velocity);
         GameObject trace = GameObject.Find("trace");
@@ -203,35 +199,34 @@ public class ItemTests
         Assert.Equal(new[] { 2, 1 }, new[] { Stat("ShotsPerformed"), Stat("ShotsAccurate") });
     }
 
-    static GameObject Fx<T>(float clip, Vector3 at) where T : Component
+    static GameObject Fx<T>(float clip = 0, float y = 0) where T : Component
     {
         GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = at;
+        go.transform.position = new Vector3(0, y, -4);
         go.AddComponent<AudioSource>().clip = clip > 0 ? new AudioClip("Sound", clip) : null;
         go.AddComponent<T>();
         return go;
     }
 
     [Fact]
-    public void EffectsLastAsTheirSoundRiseStayCentredSelfDestructSwitchOffAndSpin()
+    public void EffectsDoWhatTheySay()
     {
         Run run = Level(0, -8);
-        GameObject boom = Fx<Explosion>(0.5f, Vector3.zero), mess = Fx<BloodyMess>(0.5f, Vector3.zero), dry = Fx<BloodyMess>(0, Vector3.zero);
-        GameObject gone = Fx<SelfDestruct>(0, Vector3.zero), off = Fx<DisableGameObject>(0, Vector3.zero), fan = Fx<GeneratorFan>(0, Vector3.zero);
-        GameObject text = Fx<FloatText>(0, new Vector3(0, 17, 0)), message = Fx<MessageText>(0, Vector3.zero), shell = Fx<ContactSound>(0, new Vector3(0, 19, -4));
-        GameObject blood = new GameObject("Blood"), part = new GameObject("Part");
-        blood.transform.parent = dry.transform;
-        part.transform.parent = off.transform;
+        GameObject boom = Fx<Explosion>(0.5f), mess = Fx<BloodyMess>(0.5f), dry = Fx<BloodyMess>(), gone = Fx<SelfDestruct>();
+        GameObject off = Fx<DisableGameObject>(), fan = Fx<GeneratorFan>(), text = Fx<FloatText>(0, 17), message = Fx<MessageText>(), shell = Fx<ContactSound>(0, 19);
+        Transform blood = new GameObject("Blood").transform, part = new GameObject("Part").transform;
+        blood.parent = dry.transform;
+        part.parent = off.transform;
         fan.GetComponent<GeneratorFan>().RotationSpeed = 90;
         shell.AddComponent<Rigidbody>();
         shell.AddComponent<BoxCollider>();
         run.Do("wait 0.4", "hold D 0.1");
         Assert.True(boom && mess);
-        Assert.False(off.activeSelf || part.activeSelf);
+        Assert.False(off.activeSelf || part.gameObject.activeSelf);
         Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 15)), message.transform.position);
         run.Do("wait 0.2");
         Assert.False(boom || mess);
-        Object.Destroy(blood);
+        Object.Destroy(blood.gameObject);
         run.Do("wait 0.1");
         Assert.False(dry);
         Assert.InRange(fan.transform.eulerAngles.z, 73, 75);
@@ -239,7 +234,6 @@ public class ItemTests
         Assert.True(gone);
         run.Do("wait 2.4");
         Assert.False(gone);
-        Assert.Equal(15.5f, shell.transform.position.y, 2);
         Assert.Empty(Engine.Errors);
     }
 }

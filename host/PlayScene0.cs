@@ -35,12 +35,9 @@ public static partial class Scenes
         gm.playerCharacterPref = playerPrefab;
         gm.PlayerRespawnTime = 5;
         gm.music = new[] { new AudioClip("Music1", 20), new AudioClip("Music2", 25) };
-        // Wave 0 is the calm before the first wave; the waves themselves come far later for now.
         SpawnController spawn = master.AddComponent<SpawnController>();
         spawn.maxMobsOnScene = 10;
-        spawn.Waves = new Wave[5];
-        for (int i = 0; i < spawn.Waves.Length; i++)
-            spawn.Waves[i] = new Wave { CurrentWaveMobs = new GameObject[0], TimeBegin = 1e6f, TimeEnd = 1e6f, StartWaveMessage = "Wave " + i, EndWaveMessage = "Wave " + i + " done" };
+        Enemies(spawn);
         ControlsManager controls = master.AddComponent<ControlsManager>();
         controls.PlayTexture = Tex("Play");
         controls.PauseTexture = Tex("Pause");
@@ -57,6 +54,8 @@ public static partial class Scenes
         Solid("Ground", new Vector3(0, 14.5f, 0), new Vector3(60, 1, 60));
         GameObject generator = Solid("Generator", new Vector3(0, 16.5f, 0), new Vector3(3, 3, 3));
         generator.tag = "Generator";
+        // On the mobs' layer, which their sight lines skip, so it does not hide itself from them.
+        generator.layer = 8;
         generator.AddComponent<MeshRenderer>();
         generator.AddComponent<Health>().maxHealth = 1000;
         foreach (Vector3 p in new[] { new Vector3(-6, 16, -6), new Vector3(6, 16, -6), new Vector3(0, 16, 6) })

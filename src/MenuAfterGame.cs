@@ -27,9 +27,11 @@ public class MenuAfterGame : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Loads the current level again, so a generator and turrets destroyed at Game Over are back.
+	/// Loads the current level again, so a generator and turrets destroyed at Game Over are back;
+	/// the controls are unlocked first, also for the pause menu's Restart.
 	/// </summary>
 	public void ResetLevel() {
+		ControlsData.Locked = false;
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 	

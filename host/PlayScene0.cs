@@ -135,7 +135,9 @@ public static partial class Scenes
         p.tag = "Player";
         p.layer = 8;
         p.AddComponent<BoxCollider>().size = new Vector3(0.6f, 2, 0.6f);
-        p.AddComponent<Rigidbody>();
+        // Kinematic: Movement moves him, and while he lies dead his collider is a trigger, which
+        // a falling body would drop through the ground (the camera following him down).
+        p.AddComponent<Rigidbody>().isKinematic = true;
         p.AddComponent<AudioSource>();
         p.AddComponent<MeshRenderer>();
         p.AddComponent<Health>();

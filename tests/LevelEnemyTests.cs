@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class LevelEnemyTests : IDisposable
 {
@@ -14,38 +16,39 @@ public class LevelEnemyTests : IDisposable
         Scenes.Level("Quiet", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1e6f, 1e6f, 0, 0, "") });
         Scenes.Level("Short", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1, 3, 1, 1, "LAST", Scenes.MobPrefab("Ghoul")) });
         Run run = new Run("LocStart");
-        run.Do("click 640 620");
-        Application.LoadLevel(level ?? "PlayScene0");
+        run.Do("click 640 620", level == null ? "click 640 620" : "wait 0");
+        if (level != null) Application.LoadLevel(level);
         run.Do("wait 0.1");
         return run;
     }
 
     static Health Spawn(string mob, float x, float z, int health = 100000)
     {
-        GameObject m = (GameObject)UnityEngine.Object.Instantiate(Scenes.MobPrefab(mob), new Vector3(x, 16, z), Quaternion.identity);
-        m.GetComponent<Health>().maxHealth = health;
-        return m.GetComponent<Health>();
+        Health m = ((GameObject)Object.Instantiate(Scenes.MobPrefab(mob), new Vector3(x, 16, z), Quaternion.identity)).GetComponent<Health>();
+        m.maxHealth = health;
+        return m;
     }
 
     static Health Find(string name) { return GameObject.Find(name).GetComponent<Health>(); }
     static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
-    static float Gap(Component a, Vector3 b) { return Vector3.Distance(a.transform.position, b); }
+    static float Gap(Component a, Component b) { return Vector3.Distance(a.transform.position, b.transform.position); }
+    static void Wall(Vector3 at, Vector3 size) { GameObject w = new GameObject("Wall"); w.transform.position = at; w.AddComponent<BoxCollider>().size = size; }
 
     [Fact]
-    public void WavesBeginSpawnUpToTheirMaxEndAndWaitForAClearSceneUntilTheDemoStop()
+    public void WavesSpawnUpToTheirMaxEndAndWaitForAClearSceneUntilTheDemoStop()
     {
         Run run = Play();
-        foreach (GameObject t in Tagged("Turret")) UnityEngine.Object.DestroyImmediate(t);
+        foreach (GameObject t in Tagged("Turret")) Object.DestroyImmediate(t);
         Light sun = GameObject.Find("Sun").GetComponent<Light>();
-        Vector3 door = Tagged("Door")[0].transform.position;
+        Transform door = Tagged("Door")[0].transform;
+        float z = door.position.z;
         Vector3[] points = Tagged("EnemySpawnPoint").Select(p => p.transform.position).ToArray();
-        Assert.Empty(Tagged("Mob"));
         string screen = run.Do("wait 2.95", "screen");
         Assert.Contains("text (640,360) \"WAVE 1\" RGBA(1.000, 0.000, 0.000, 1.000)", screen);
-        Assert.Contains(points, p => Gap(Tagged("Mob").Single().transform, p) < 0.2f);
+        Assert.Contains(points, p => Vector3.Distance(Tagged("Mob").Single().transform.position, p) < 0.2f);
         Assert.True(sun.intensity < 0.6f);
         run.Do("wait 1");
-        Assert.NotEqual(door, Tagged("Door")[0].transform.position);
+        Assert.True(door.position.z < z - 0.5f);
         run.Do("wait 2.5");
         Assert.Equal(2, Tagged("Mob").Length);
         run.Do("wait 10");
@@ -60,15 +63,13 @@ public class LevelEnemyTests : IDisposable
             foreach (GameObject m in Tagged("Mob")) m.GetComponent<Health>().Kill();
             run.Do("wait 1");
         }
-        screen = run.Screen();
-        Assert.Contains("label (320,193,640,102) \"DEMO VERSION. GAME STOPPED.\"", screen);
-        Assert.Contains("button (320,309,640,102) \"Restart\"", screen);
+        Assert.Contains("label (320,193,640,102) \"DEMO VERSION. GAME STOPPED.\"", run.Screen());
         Assert.True(ControlsData.Locked);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
-    public void MobsGoForTheirTargetsOnTheGroundAndHitThemAndTheCocabotDivesAndExplodes()
+    public void MobsWalkToTheirTargetsAndHitAndTheCocabotShootsDivesAndExplodes()
     {
         Run run = Play("Quiet");
         Health player = Find("Player"), generator = Find("Generator");
@@ -76,24 +77,22 @@ public class LevelEnemyTests : IDisposable
         run.Do("wait 0.1");
         player._curHealth = 100000;
         Health turret = Tagged("Turret").Select(t => t.GetComponent<Health>()).First(t => t.transform.position.x < 0);
-        GameObject wall = new GameObject("Wall");
-        wall.transform.position = new Vector3(5, 16, -11.5f);
-        wall.AddComponent<BoxCollider>().size = new Vector3(1, 4, 17);
+        Wall(new Vector3(5, 16, -11.5f), new Vector3(1, 4, 17));
         Health ghoul = Spawn("Ghoul", -20, 0), hunter = Spawn("Hunter", 16, -20), wrecker = Spawn("Wrecker", -16, 10);
         Health seen = Spawn("Brute", 20, -4), hidden = Spawn("Brute", -12, -12);
         run.Do("wait 10");
-        // Each stops within its reach of the target's bounds (MobAi: 1 from a box; StandartAI: 2.5 from its centre).
-        Assert.InRange(Gap(ghoul, generator.transform.position), 1.9f, 3.1f);
-        Assert.InRange(Gap(wrecker, turret.transform.position), 1, 2.6f);
-        Assert.InRange(Gap(hunter, player.transform.position), 0.7f, 3.5f);
-        Assert.InRange(Gap(seen, player.transform.position), 0.7f, 2.5f);
-        Assert.InRange(Gap(hidden, generator.transform.position), 1.9f, 2.5f);
+        // Each stops in reach: MobAi 1 from the target's bounds, StandartAI 2.5 from its centre.
+        Assert.InRange(Gap(ghoul, generator), 1.9f, 3.1f);
+        Assert.InRange(Gap(wrecker, turret), 1, 2.6f);
+        Assert.InRange(Gap(hunter, player), 0.7f, 3.5f);
+        Assert.InRange(Gap(seen, player), 0.7f, 2.5f);
+        Assert.InRange(Gap(hidden, generator), 1.9f, 2.5f);
         Assert.All(new[] { ghoul, hunter, wrecker }, m => Assert.Equal(16, m.transform.position.y, 1));
         Assert.InRange(generator.CurrentHealth, 850, 980);
         Assert.InRange(turret.CurrentHealth, 150, 290);
         Assert.InRange(player.CurrentHealth, 100000 - 300, 100000 - 30);
 
-        foreach (GameObject go in Tagged("Turret").Concat(Tagged("Mob"))) UnityEngine.Object.DestroyImmediate(go);
+        foreach (GameObject go in Tagged("Turret").Concat(Tagged("Mob"))) Object.DestroyImmediate(go);
         player._curHealth = 110;
         Animation bot = Spawn("Cocabot", 10, -28).GetComponentInChildren<Animation>();
         run.Do("wait 0.1");
@@ -105,5 +104,115 @@ public class LevelEnemyTests : IDisposable
         Assert.Empty(Tagged("Mob"));
         Assert.InRange(player.CurrentHealth, 110 - 40 - 10, 110 - 25);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ATurretFiresBothMuzzlesAtAMobInRangeAndInSightAndExplodes()
+    {
+        Run run = Play("Quiet");
+        Find("Player").transform.position = new Vector3(10, 16, 10);
+        Wall(new Vector3(-4, 16, -1), new Vector3(2, 4, 1));
+        Health hidden = Spawn("Ghoul", -4, -5), far = Spawn("Ghoul", 4, -9), near = Spawn("Ghoul", 4, -6);
+        foreach (Health m in new[] { hidden, far, near }) m.GetComponent<MobAi>().enabled = false;
+        Transform gun = Tagged("Turret").First(t => t.transform.position.x > 0).transform.Find("Turret_Gun");
+        run.Do("wait 1.5");
+        string[] xs = { };
+        for (int i = 0; i < 100 && xs.Length < 2; i++)
+            xs = Regex.Matches(run.Do("wait 0.02", "screen"), @"TurretBullet\(Clone\) \S+ world \(([-\d.]+)").Select(m => m.Groups[1].Value).ToArray();
+        Assert.NotEqual(xs[0], xs[1]);
+        Assert.True(Vector3.Angle(gun.forward, Vector3.back) < 15);
+        run.Do("wait 2");
+        Assert.True(near.CurrentHealth < 100000);
+        Assert.Equal(100000, far.CurrentHealth);
+        Assert.Equal(100000, hidden.CurrentHealth);
+
+        gun.root.GetComponent<Health>().Kill();
+        Assert.Contains("object Explosion(Clone)", run.Do("wait 0.02", "screen"));
+        Assert.Single(Tagged("Turret"));
+    }
+
+    [Fact]
+    public void DamageShowsAKillPaysThePlayerRespawnsAndTheGeneratorsDeathIsGameOver()
+    {
+        Run run = Play("Quiet");
+        Health mob = Spawn("Ghoul", 20, -20, 60);
+        run.Do("wait 0.1");
+        mob.ApplyDamage(12, true);
+        Assert.Contains("\"12\"", run.Screen());
+        mob.ApplyDamage(60, true);
+        string screen = run.Do("wait 0.1", "screen");
+        Assert.Contains("\"$100\" RGBA(0.000, 1.000, 0.000, 1.000)", screen);
+        Assert.Contains("guitext MoneyText (640,22) \"$100\"", screen);
+        LevelStatistic stats = GameObject.Find("__LevelStatistic").GetComponent<LevelStatistic>();
+        Assert.Equal(100, stats.GetLevelStat("EarnedMoney").BaseValue);
+        Assert.Equal(1, stats.GetLevelStat("KilledEnemy").BaseValue);
+
+        Health player = Find("Player");
+        run.Do("mouse 640 100", "down", "wait 0.5", "up");
+        Assert.DoesNotContain("\"4/30\"", run.Screen());
+        player.ApplyDamage(500);
+        screen = run.Do("wait 0.1", "screen");
+        Assert.DoesNotContain("object Player", screen);
+        Assert.Contains("text (640,360) \"5\" RGBA(1.000, 0.000, 0.000, 1.000)", screen);
+        Assert.Contains("\"4\"", run.Do("wait 1", "screen"));
+        screen = run.Do("wait 4.2", "screen");
+        Assert.Contains("object Player", screen);
+        Assert.Contains("\"110\\n_____\\n\\n110\"", screen);
+        Assert.Contains("\"4/30\"", screen);
+        Assert.False(ControlsData.Locked);
+
+        Find("Generator").Kill();
+        screen = run.Do("wait 0.1", "screen");
+        Assert.Contains("label (320,193,640,102) \"Game Over\"", screen);
+        Assert.Empty(Tagged("Turret"));
+        Assert.NotNull(GameObject.Find("SoundEffect"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalGamesFinished"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalKills"));
+        Assert.True(ControlsData.Locked);
+        run.Do("key Menu", "click 640 244");
+        Assert.False(ControlsData.Locked);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AfterTheLastWaveAndItsLastMobTheLevelIsWon()
+    {
+        Run run = Play("Short");
+        Assert.Contains("\"LAST\"", run.Do("wait 1", "screen"));
+        Health last = Tagged("Mob").Single().GetComponent<Health>();
+        Assert.Contains("\"LAST CLEARED\"", run.Do("wait 2", "screen"));
+        Assert.DoesNotContain("WinGame", run.Do("wait 2", "screen"));
+        last.Kill();
+        Assert.Contains("[WinGame]", run.Do("wait 0.5", "screen"));
+        Assert.True(ControlsData.Locked);
+        Assert.Contains("label (320,193,640,102) \"VICTORY!\"", run.Do("wait 3.5", "screen"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalGamesFinished"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void RestartGivesAFreshLevelAndBackToMenuBringsTheMoneyToSpend()
+    {
+        Run run = Play();
+        Health[] mobs = new[] { -20f, 0, 20 }.Select(x => Spawn("Ghoul", x, -20, 1)).ToArray();
+        run.Do("wait 0.1");
+        foreach (Health m in mobs) m.ApplyDamage(5, true);
+        Find("Generator").Kill();
+        Assert.Contains("scene: PlayScene0", run.Do("wait 0.1", "click 640 360"));
+        Assert.Equal(2, Tagged("Turret").Length);
+        Assert.Contains("\"$0\"", run.Do("wait 0.1", "screen"));
+        float x0 = Find("Player").transform.position.x;
+        run.Do("hold D 0.5");
+        Assert.True(Find("Player").transform.position.x > x0 + 1);
+        Assert.Equal(1050, PlayerPrefs.GetInt("Money"));
+
+        Health mob = Spawn("Ghoul", 20, -20, 1);
+        run.Do("wait 0.1");
+        mob.ApplyDamage(5, true);
+        Find("Generator").Kill();
+        Assert.Contains("scene: Loc0", run.Do("wait 0.1", "click 640 476"));
+        Assert.False(ControlsData.Locked);
+        Assert.Contains("\"$1150\"", run.Do("click 1000 450", "screen"));
+        Assert.Contains("\"$150\"", run.Do("click 1000 170", "screen"));
     }
 }

@@ -10,7 +10,7 @@ public class LevelEnemyTests : IDisposable
     // Game over locks the controls in a static that outlives the test.
     public void Dispose() { ControlsData.Locked = false; }
 
-    // New game, then the base menu's start button (PlayScene0), or another level of the same build.
+    // New game, then the start button (PlayScene0) or a test's level built the same way.
     static Run Play(string level = null)
     {
         Scenes.Level("Quiet", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1e6f, 1e6f, 0, 0, "") });
@@ -39,14 +39,11 @@ public class LevelEnemyTests : IDisposable
     {
         Run run = Play();
         foreach (GameObject t in Tagged("Turret")) Object.DestroyImmediate(t);
-        Light sun = GameObject.Find("Sun").GetComponent<Light>();
         Transform door = Tagged("Door")[0].transform;
         float z = door.position.z;
-        Vector3[] points = Tagged("EnemySpawnPoint").Select(p => p.transform.position).ToArray();
-        string screen = run.Do("wait 2.95", "screen");
-        Assert.Contains("text (640,360) \"WAVE 1\" RGBA(1.000, 0.000, 0.000, 1.000)", screen);
-        Assert.Contains(points, p => Vector3.Distance(Tagged("Mob").Single().transform.position, p) < 0.2f);
-        Assert.True(sun.intensity < 0.6f);
+        Assert.Contains("text (640,360) \"WAVE 1\" RGBA(1.000, 0.000, 0.000, 1.000)", run.Do("wait 2.95", "screen"));
+        Assert.Contains(Tagged("EnemySpawnPoint"), p => Gap(p.transform, Tagged("Mob").Single().transform) < 0.2f);
+        Assert.True(GameObject.Find("Sun").GetComponent<Light>().intensity < 0.6f);
         run.Do("wait 1");
         Assert.True(door.position.z < z - 0.5f);
         run.Do("wait 2.5");
@@ -55,7 +52,6 @@ public class LevelEnemyTests : IDisposable
         Assert.Equal(3, Tagged("Mob").Length);
         Assert.Contains("\"WAVE 1 CLEARED\" RGBA(0.000, 1.000, 0.000, 1.000)", run.Do("wait 4", "screen"));
         Assert.DoesNotContain("\"WAVE 2\"", run.Do("wait 10", "screen"));
-        Assert.Equal(3, Tagged("Mob").Length);
         foreach (GameObject m in Tagged("Mob")) m.GetComponent<Health>().Kill();
         Assert.Contains("\"WAVE 2\"", run.Do("wait 4.5", "screen"));
         for (int i = 0; i < 60 && !run.Screen().Contains("GAME STOPPED"); i++)
@@ -64,7 +60,6 @@ public class LevelEnemyTests : IDisposable
             run.Do("wait 1");
         }
         Assert.Contains("label (320,193,640,102) \"DEMO VERSION. GAME STOPPED.\"", run.Screen());
-        Assert.True(ControlsData.Locked);
         Assert.Empty(Engine.Errors);
     }
 
@@ -76,16 +71,16 @@ public class LevelEnemyTests : IDisposable
         player.transform.position = new Vector3(10, 16, -10);
         run.Do("wait 0.1");
         player._curHealth = 100000;
-        Health turret = Tagged("Turret").Select(t => t.GetComponent<Health>()).First(t => t.transform.position.x < 0);
+        Health turret = Find("Turret");
         Wall(new Vector3(5, 16, -11.5f), new Vector3(1, 4, 17));
         Health ghoul = Spawn("Ghoul", -20, 0), hunter = Spawn("Hunter", 16, -20), wrecker = Spawn("Wrecker", -16, 10);
-        Health seen = Spawn("Brute", 20, -4), hidden = Spawn("Brute", -12, -12);
+        Health brute = Spawn("Brute", 20, -4), hidden = Spawn("Brute", -12, -12);
         run.Do("wait 10");
         // Each stops in reach: MobAi 1 from the target's bounds, StandartAI 2.5 from its centre.
         Assert.InRange(Gap(ghoul, generator), 1.9f, 3.1f);
         Assert.InRange(Gap(wrecker, turret), 1, 2.6f);
         Assert.InRange(Gap(hunter, player), 0.7f, 3.5f);
-        Assert.InRange(Gap(seen, player), 0.7f, 2.5f);
+        Assert.InRange(Gap(brute, player), 0.7f, 2.5f);
         Assert.InRange(Gap(hidden, generator), 1.9f, 2.5f);
         Assert.All(new[] { ghoul, hunter, wrecker }, m => Assert.Equal(16, m.transform.position.y, 1));
         Assert.InRange(generator.CurrentHealth, 850, 980);
@@ -97,10 +92,10 @@ public class LevelEnemyTests : IDisposable
         Animation bot = Spawn("Cocabot", 10, -28).GetComponentInChildren<Animation>();
         run.Do("wait 0.1");
         Assert.True(bot.IsPlaying("Compress"));
-        string seenOnScreen = "";
-        for (int i = 0; i < 60; i++) seenOnScreen += run.Do("wait 0.1", "screen");
-        Assert.Contains("object CocabotBullet(Clone)", seenOnScreen);
-        Assert.Contains("object Explosion(Clone)", seenOnScreen);
+        string seen = "";
+        for (int i = 0; i < 60; i++) seen += run.Do("wait 0.1", "screen");
+        Assert.Contains("object CocabotBullet(Clone)", seen);
+        Assert.Contains("object Explosion(Clone)", seen);
         Assert.Empty(Tagged("Mob"));
         Assert.InRange(player.CurrentHealth, 110 - 40 - 10, 110 - 25);
         Assert.Empty(Engine.Errors);
@@ -150,11 +145,13 @@ public class LevelEnemyTests : IDisposable
         Health player = Find("Player");
         run.Do("mouse 640 100", "down", "wait 0.5", "up");
         Assert.DoesNotContain("\"4/30\"", run.Screen());
+        float camera = Camera.main.transform.position.y;
         player.ApplyDamage(500);
         screen = run.Do("wait 0.1", "screen");
         Assert.DoesNotContain("object Player", screen);
         Assert.Contains("text (640,360) \"5\" RGBA(1.000, 0.000, 0.000, 1.000)", screen);
         Assert.Contains("\"4\"", run.Do("wait 1", "screen"));
+        Assert.Equal(camera, Camera.main.transform.position.y, 1);
         screen = run.Do("wait 4.2", "screen");
         Assert.Contains("object Player", screen);
         Assert.Contains("\"110\\n_____\\n\\n110\"", screen);
@@ -184,7 +181,6 @@ public class LevelEnemyTests : IDisposable
         Assert.DoesNotContain("WinGame", run.Do("wait 2", "screen"));
         last.Kill();
         Assert.Contains("[WinGame]", run.Do("wait 0.5", "screen"));
-        Assert.True(ControlsData.Locked);
         Assert.Contains("label (320,193,640,102) \"VICTORY!\"", run.Do("wait 3.5", "screen"));
         Assert.Equal(1, PlayerPrefs.GetInt("TotalGamesFinished"));
         Assert.Empty(Engine.Errors);

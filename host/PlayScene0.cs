@@ -61,7 +61,7 @@ public static partial class Scenes
         generator.AddComponent<Health>().maxHealth = 1000;
         foreach (Vector3 p in new[] { new Vector3(-6, 16, -6), new Vector3(6, 16, -6), new Vector3(0, 16, 6) })
             new GameObject("PlayerSpawnPoint") { tag = "PlayerSpawnPoint" }.transform.position = p;
-        HealPoint(new Vector3(-8, 16, 6));
+        HealPoint(new Vector3(12, 16, 8));
     }
 
     static GameObject Solid(string name, Vector3 position, Vector3 size)

@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 
 public class ItemTests
 {
-    // The level as the base menu leaves it (every stat at 1), no bonus held, a stand-in heat wave
-    // if the level has none, the player at (x, z).
+    // The level as the base menu leaves it (every stat at 1), no bonus held, no wave and no turret
+    // to meddle, the player at (x, z).
     static Run Level(float x, float z, string slot1 = "MP5", bool android = false)
     {
         Run run = new Run("LocStart", android);
@@ -20,10 +20,10 @@ public class ItemTests
         ControlsData.LastTap = ControlsData.CurBonus = 0;
         ControlsData.BonusCount = 0;
         ControlsData.MoveVector = Vector3.zero;
-        Application.LoadLevel("PlayScene0");
-        if (!Resources.Load("Effects/HeatWave"))
-            Resources.Register("Effects/HeatWave", Engine.Asset(() => new GameObject("HeatWave").AddComponent<ParticleEmitter>().gameObject));
+        Scenes.Level("Calm", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1e6f, 1e6f, 0, 0, "") });
+        Application.LoadLevel("Calm");
         run.Do("wait 0.1");
+        foreach (GameObject turret in GameObject.FindGameObjectsWithTag("Turret")) Object.DestroyImmediate(turret);
         Player.position = new Vector3(x, 16, z);
         run.Do("wait 2");
         return run;
@@ -141,7 +141,7 @@ public class ItemTests
     [Fact]
     public void HealPointHealsThenRestsWhileItsEffectFollowsThePlayer()
     {
-        Run run = Level(-8, 3);
+        Run run = Level(12, 5);
         Health hp = Player.GetComponent<Health>();
         hp.ApplyDamage(60);
         Assert.DoesNotContain("HealEffect", run.Screen());

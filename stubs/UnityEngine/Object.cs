@@ -85,14 +85,14 @@ namespace UnityEngine
         {
             activeSelf_ = value;
             if (value) Scene.AwakeTree(this);
-            else Scene.StopCoroutines(this, true);
+            else Scene.StopCoroutines();
         }
 
         public void SetActiveRecursively(bool state)
         {
             foreach (GameObject go in Tree()) go.activeSelf_ = state;
             if (state) Scene.AwakeTree(this);
-            else Scene.StopCoroutines(this, true);
+            else Scene.StopCoroutines();
         }
 
         internal IEnumerable<GameObject> Tree()

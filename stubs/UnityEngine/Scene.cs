@@ -180,8 +180,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, name, arg, false);
         }
 
-        internal static bool Has(Component c, string name) { return Methods(c.GetType(), name).Length > 0; }
-
         /// <summary>Calls a message on a behaviour, with the argument when the method takes one.</summary>
         internal static void Call(Component c, string name, object arg, bool sendMessage)
         {
@@ -244,7 +242,7 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
         }
 
-        internal static void StopCoroutines(GameObject root, bool tree)
+        internal static void StopCoroutines()
         {
             foreach (Coroutine co in coroutines)
                 if (co.owner && !co.owner.gameObject.activeInHierarchy) co.done = true;

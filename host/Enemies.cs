@@ -134,6 +134,7 @@ public static partial class Scenes
         GameObject gun = Child("Turret_Gun", t, new Vector3(0, 0.3f, 0));
         Child("BulletSpawn", gun, new Vector3(-0.25f, 0, 0.8f));
         Child("BulletSpawn2", gun, new Vector3(0.25f, 0, 0.8f));
+        Healthbar(t, 1.5f, 1.2f);
         return t;
     }
 

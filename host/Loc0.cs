@@ -23,6 +23,12 @@ public static partial class Scenes
         menu.buttonStartPic = Tex("ButtonStart");
         menu.buttonStyle.normal.background = menu.buttonPic;
         menu.loadingImages = new Texture[] { Tex("Loading1"), Tex("Loading2") };
+        // The base's generator, shown on the main screen, with its turning fan.
+        menu.Generator = new GameObject("Generator");
+        menu.Generator.AddComponent<MeshRenderer>();
+        GameObject fan = Child("Fan", menu.Generator, new Vector3(0, 0.5f, 0));
+        fan.AddComponent<MeshRenderer>();
+        fan.AddComponent<GeneratorFan>().RotationSpeed = 90;
         menu.PlayerCharacterPref = Engine.Asset(() =>
         {
             GameObject pref = new GameObject("PlayerCharacter");

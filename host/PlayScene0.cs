@@ -59,9 +59,19 @@ public static partial class Scenes
         generator.layer = 8;
         generator.AddComponent<MeshRenderer>();
         generator.AddComponent<Health>().maxHealth = 1000;
+        Healthbar(generator, 2, 3);
         foreach (Vector3 p in new[] { new Vector3(-6, 16, -6), new Vector3(6, 16, -6), new Vector3(0, 16, 6) })
             new GameObject("PlayerSpawnPoint") { tag = "PlayerSpawnPoint" }.transform.position = p;
         HealPoint(new Vector3(12, 16, 8));
+    }
+
+    // A bar over the object, as wide as the object at full health; Healthbar scales and colours it.
+    static void Healthbar(GameObject owner, float height, float width)
+    {
+        GameObject bar = Child("Healthbar", owner, new Vector3(0, height, 0));
+        bar.transform.localScale = new Vector3(width, 0.2f, 0.2f);
+        bar.AddComponent<MeshRenderer>();
+        bar.AddComponent<Healthbar>();
     }
 
     static GameObject Solid(string name, Vector3 position, Vector3 size)

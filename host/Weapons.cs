@@ -47,6 +47,8 @@ M2          test    100 2/4   0.08 55 25-35 40 4.5 0.4 2.5 -";
             s.AddComponent<MeshRenderer>();
             s.AddComponent<Rigidbody>();
             s.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            s.AddComponent<AudioSource>();
+            s.AddComponent<ContactSound>().sound = new AudioClip("ShellDrop", 0.2f);
             return s;
         });
         AudioClip reload = new AudioClip("Reload", 1), empty = new AudioClip("NoAmmo", 0.3f);

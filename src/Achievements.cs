@@ -51,6 +51,7 @@ public static class Achievements
     {
         // An index of AcNumber or more throws here before curCount is changed.
         Unlocked[index] = true;    
+        OpenFeint.UnlockAchievement(Id[index].ToString());
         // Incremented before the badge reads it, so the badge gets a slot index of curCount-1.
         // AchAnim.OnDestroy decrements it.
         curCount++;

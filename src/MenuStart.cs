@@ -79,6 +79,8 @@ public class MenuStart : MonoBehaviour
                 // The cast truncates, so 0.999 is stored as 99.
                 PlayerPrefs.SetInt("SoundVolume", (int)(_soundVolume * 100.0f));
                 PlayerPrefs.SetInt("MusicVolume", (int)(_musicVolume * 100.0f)); 
+                Background[0].enabled = true;
+                Background[1].enabled = false;
             }
             _curMenu = MENU_MAIN;
         }

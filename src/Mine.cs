@@ -9,9 +9,9 @@ public class Mine : MonoBehaviour
     private Material blinkMaterial;
     private BaseCharacter player;
 
-    void Start()
+    void Awake()
     {
-        // Needs an object tagged "Player" with BaseCharacter when Start runs.
+        // Needs an object tagged "Player" with BaseCharacter when Awake runs, before the first trigger.
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<BaseCharacter>();
         Transform blinker = transform.Find("Center");
         blinkMaterial = new Material(Shader.Find("Diffuse"));

@@ -3,7 +3,7 @@ using Xunit;
 public class AchievementTests
 {
     // Server ids of the achievements 1 (WARRIOR), 5 (TOUGH GUY) and 9 (ONE MAN ARMY); no other
-    // test unlocks 1688282 on the stand-in server.
+    // test unlocks 1688282 on the stand-in server. EXTERMINATOR (6) is unlocked in play.
     [Fact]
     public void TwoSecondsIntoTheStartMenuTheUnlockedStatesComeFromTheServer()
     {
@@ -12,12 +12,14 @@ public class AchievementTests
         Run run = new Run("LocStart");
         Achievements.Unlocked = new bool[Achievements.AcNumber];
         Achievements.Unlocked[5] = true;
+        Achievements.Unlock(Achievements.Exterminator);
         run.Do("wait 1.9");
         Assert.False(Achievements.Unlocked[1]);
         run.Do("wait 0.2");
         Assert.True(Achievements.Unlocked[1]);
         Assert.True(Achievements.Unlocked[9]);
         Assert.False(Achievements.Unlocked[5]);
+        Assert.True(Achievements.Unlocked[6]);
     }
 
     [Fact]

@@ -37,10 +37,14 @@ public class BaseMenuTests
     public void StoreLocksWeaponsSwapsSlotsAndScrollsByTouch()
     {
         Run run = new Run("Loc0", android: true);
+        Transform fan = GameObject.Find("Fan").transform;
+        Assert.Contains("object Generator", run.Do("wait 1", "screen"));
+        Assert.InRange(fan.eulerAngles.z, 89, 92);
         string locked = run.Do("click 1000 200", "click 1000 200", "screen");
         Assert.Contains("selected 2 of 20 [Textures/Weapon/Locked/UMP]", locked);
         Assert.Contains("\"Weapon is locked.\"", locked);
         Assert.DoesNotContain("SLOT 1", locked);
+        Assert.DoesNotContain("Generator", locked);
 
         string swapped = run.Do("click 700 200", "click 150 480", "screen");
         Assert.Contains("\"Hunting Rifle\"", swapped);
@@ -69,6 +73,7 @@ public class BaseMenuTests
         Assert.Contains("button (899,136,324,85) \"2\"", bought);
         Assert.Contains("[Textures/Weapon/Unlock]", bought);
         Assert.Contains("[Textures/Weapon/UMP]", bought);
+        Assert.DoesNotContain("Generator", bought);
 
         run.Do("click 1000 170");
         string demo = run.Do("click 1000 170", "screen");

@@ -6,21 +6,17 @@ using Object = UnityEngine.Object;
 
 public class ItemTests
 {
-    // The level as the base menu leaves it (every stat at 1), no bonus held, no wave and no turret
-    // to meddle, the player at (x, z).
+    // New game, then from the base menu (every stat at 1) a level with no wave; no bonus held and
+    // no turret to meddle, the player at (x, z).
     static Run Level(float x, float z, string slot1 = "MP5", bool android = false)
     {
         Run run = new Run("LocStart", android);
-        GameObject go = new GameObject("BaseChar");
-        BaseCharacter c = go.AddComponent<BaseCharacter>();
-        Object.DontDestroyOnLoad(go);
-        c.WeaponSlot1 = slot1;
-        c.WeaponSlot2 = "HRifle";
-        for (int i = 0; i < Enum.GetValues(typeof(StatName)).Length; i++) c.GetPlayerStat(i).BaseValue = 1;
+        PlayerPrefs.SetString("WeaponSlot1", slot1);
         ControlsData.LastTap = ControlsData.CurBonus = 0;
         ControlsData.BonusCount = 0;
         ControlsData.MoveVector = Vector3.zero;
         Scenes.Level("Calm", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1e6f, 1e6f, 0, 0, "") });
+        run.Do("click 640 620");
         Application.LoadLevel("Calm");
         run.Do("wait 0.1");
         foreach (GameObject turret in GameObject.FindGameObjectsWithTag("Turret")) Object.DestroyImmediate(turret);
@@ -61,7 +57,10 @@ public class ItemTests
         Health hp = Player.GetComponent<Health>(), gen = GameObject.FindGameObjectWithTag("Generator").GetComponent<Health>();
         hp.ApplyDamage(50);
         gen.ApplyDamage(150);
-        Assert.Contains("\"+25\" RGBA(0.000, 1.000, 0.000, 1.000)", Take(run, "SmallHealPack"));
+        string screen = Take(run, "SmallHealPack");
+        Assert.Contains("\"+25\" RGBA(0.000, 1.000, 0.000, 1.000)", screen);
+        Assert.Contains("object Healthbar", screen);
+        Assert.Contains("world (0.0, 18.5, 0.0) RGBA(0.150, 0.850, 0.000, 1.000)", screen);
         Assert.Equal(85, hp.CurrentHealth);
         Take(run, "LargeHealPack");
         Assert.Equal(110, hp.CurrentHealth);
@@ -70,7 +69,7 @@ public class ItemTests
         mp5.CurCapacityCount = 8;
         mp5.CurAmmo = 3;
         Assert.Contains("\"8/30\"", Take(run, "AmmoBox"));
-        Take(run, "Wrench");
+        Assert.Contains("world (0.0, 18.5, 0.0) RGBA(0.050, 0.950, 0.000, 1.000)", Take(run, "Wrench"));
         Assert.Equal(950, gen.CurrentHealth);
 
         Health near = Mob(Player.position.x - 2.5f, Player.position.z + 1.5f), far = Mob(Player.position.x - 9, Player.position.z + 1.5f);
@@ -79,7 +78,7 @@ public class ItemTests
         Assert.Equal(100, far.CurrentHealth);
 
         Take(run, "MineBonus");
-        string screen = Take(run, "MineBonus");
+        screen = Take(run, "MineBonus");
         Assert.Contains("guitexture BonusButton (1062,324,198,180) [MineSlot]", screen);
         Assert.Contains("\"X2\"", screen);
         Assert.Contains("\"X1\"", Take(run, "TurretBonus"));
@@ -114,6 +113,12 @@ public class ItemTests
         run.Do("wait 0.1");
         Assert.False(walker || near || mine);
         Assert.Equal(100, far.CurrentHealth);
+
+        // A mob already where the mine lands sets it off at once.
+        Take(run, "MineBonus");
+        Health onIt = Mob(Player.position.x + Player.forward.x, Player.position.z + Player.forward.z);
+        run.Do("wait 0.1", "click 1160 420", "wait 0.1");
+        Assert.False(onIt);
         Assert.Empty(Engine.Errors);
     }
 
@@ -213,11 +218,10 @@ public class ItemTests
     {
         Run run = Level(0, -8);
         GameObject boom = Fx<Explosion>(0.5f), mess = Fx<BloodyMess>(0.5f), dry = Fx<BloodyMess>(), gone = Fx<SelfDestruct>();
-        GameObject off = Fx<DisableGameObject>(), fan = Fx<GeneratorFan>(), text = Fx<FloatText>(0, 17), message = Fx<MessageText>(), shell = Fx<ContactSound>(0, 19);
+        GameObject off = Fx<DisableGameObject>(), text = Fx<FloatText>(0, 17), message = Fx<MessageText>(), shell = Fx<ContactSound>(0, 19);
         Transform blood = new GameObject("Blood").transform, part = new GameObject("Part").transform;
         blood.parent = dry.transform;
         part.parent = off.transform;
-        fan.GetComponent<GeneratorFan>().RotationSpeed = 90;
         shell.AddComponent<Rigidbody>();
         shell.AddComponent<BoxCollider>();
         run.Do("wait 0.4", "hold D 0.1");
@@ -229,7 +233,6 @@ public class ItemTests
         Object.Destroy(blood.gameObject);
         run.Do("wait 0.1");
         Assert.False(dry);
-        Assert.InRange(fan.transform.eulerAngles.z, 73, 75);
         Assert.InRange(text.transform.position.y, 17.3f, 18.5f);
         Assert.True(gone);
         run.Do("wait 2.4");

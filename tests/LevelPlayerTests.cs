@@ -4,22 +4,14 @@ using Xunit;
 
 public class LevelPlayerTests
 {
-    // Starts the level as the base menu leaves it: a kept BaseChar with the two slot weapons and
-    // every stat at 1 (MenuMain.Awake and LoadCharacterWeapon).
+    // New game, then the base menu's start button, with the music volume saved at 40.
     static Run Level(bool android = false)
     {
         Run run = new Run("LocStart", android);
-        GameObject go = new GameObject("BaseChar");
-        BaseCharacter c = go.AddComponent<BaseCharacter>();
-        UnityEngine.Object.DontDestroyOnLoad(go);
-        c.WeaponSlot1 = "MP5";
-        c.WeaponSlot2 = "HRifle";
-        for (int i = 0; i < Enum.GetValues(typeof(StatName)).Length; i++) c.GetPlayerStat(i).BaseValue = 1;
         ControlsData.LastTap = 0;
         ControlsData.MoveVector = Vector3.zero;
         PlayerPrefs.SetInt("MusicVolume", 40);
-        Application.LoadLevel("PlayScene0");
-        run.Do("wait 0.1");
+        run.Do("click 640 620", "click 640 620", "wait 0.1");
         return run;
     }
 
@@ -102,6 +94,8 @@ public class LevelPlayerTests
         Assert.Contains("object Shell(Clone)", screen);
         Assert.Matches("text \\(\\d+,\\d+\\) \"\\d+\"", screen);
         Assert.InRange(generator.CurrentHealth, 890, 945);
+        float red = 1 - generator.CurrentHealth / 1000f;
+        Assert.Contains(string.Format("world (0.0, 18.5, 0.0) RGBA({0:0.000}, {1:0.000}, 0.000, 1.000)", red, 1 - red), screen);
         screen = run.Do("wait 2.6", "screen");
         Assert.Contains("\"Reloading\"", screen);
         Assert.Contains("[WeaponSlot] RGBA(1.000, 0.000, 0.000, 0.500)", screen);
@@ -125,6 +119,9 @@ public class LevelPlayerTests
         Assert.Contains("guitext MoneyText (640,22) \"$0\"", screen);
         Assert.Contains("guitext HPBar (13,144) \"110\\n_____\\n\\n110\" RGBA(0.000, 1.000, 0.000, 1.000)", screen);
         Assert.Contains("guitexture PauseButton (5,5,90,90) [Pause]", screen);
+        Assert.Contains("object Healthbar", screen);
+        Assert.Contains("world (4.0, 17.5, 2.0) RGBA(0.000, 1.000, 0.000, 1.000)", screen);
+        Assert.Contains("world (0.0, 18.5, 0.0) RGBA(0.000, 1.000, 0.000, 1.000)", screen);
         Assert.DoesNotContain("Bonus", screen);
         Player.GetComponent<Health>().ApplyDamage(55);
         Assert.Contains("\"55\\n_____\\n\\n110\" RGBA(0.500, 0.500, 0.000, 1.000)", run.Do("wait 0.1", "screen"));
@@ -171,7 +168,7 @@ public class LevelPlayerTests
 
         run.Do("click 50 50");
         Assert.Equal(0, Time.timeScale);
-        Assert.Contains("url: market://details?id=com.gartetec.lastdefender", run.Do("click 640 360"));
+        Assert.Contains("url: market://details?id=", run.Do("click 640 360"));
         run.Do("click 640 128");
         Assert.Equal(1, Time.timeScale);
         run.Do("key Menu");

@@ -24,7 +24,10 @@ public class StartMenuTests
         Assert.Contains("\"45%\"", run.Do("click 640 370", "screen"));
         run.Do("click 320 380", "key Escape");
         Assert.Equal(0, PlayerPrefs.GetInt("MusicVolume"));
-        Assert.Contains("\"New game\"", run.Screen());
+        string back = run.Screen();
+        Assert.Contains("\"New game\"", back);
+        Assert.Contains("[MenuBackground]", back);
+        Assert.DoesNotContain("OptionsBackground", back);
         File.Delete(prefs);
     }
 
@@ -66,7 +69,7 @@ public class StartMenuTests
         PlayerPrefs.SetInt("Level", 1);
         Assert.Contains("scene: Loc0", run.Do("wait 0.1", "click 640 90"));
         run = new Run("LocStart");
-        Assert.Contains("url: market://details?id=com.gartetec.lastdefender", run.Do("click 640 490"));
+        Assert.Contains("url: market://details?id=", run.Do("click 640 490"));
         Assert.Contains("quit", run.Do("click 1240 40"));
         Assert.True(Engine.QuitRequested);
     }

@@ -8,12 +8,8 @@ public static class OpenFeint
 {
     private static readonly HashSet<int> unlocked = new HashSet<int>();
 
-    /// <summary>The game's name given to Init.</summary>
-    public static string GameName;
-
     public static void Init(string name, string productKey, string productSecret, string appId, int flags)
     {
-        GameName = name;
     }
 
     /// <summary>Marks a numeric id unlocked and answers true; an id that is not a number answers false.</summary>

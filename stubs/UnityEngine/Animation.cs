@@ -70,7 +70,6 @@ namespace UnityEngine
         }
 
         public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
 
         internal static void StepAll()
         {

@@ -72,7 +72,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return activeSelf_; } }
         public bool activeInHierarchy
@@ -145,7 +144,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) Scene.Call(c, methodName, value, true);
+                if (c is MonoBehaviour && !c.destroyed) Scene.Call(c, methodName, value);
         }
 
         public static GameObject Find(string name)
@@ -188,11 +187,8 @@ namespace UnityEngine
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 
         public AudioSource audio { get { return _gameObject.audio; } }
         public Collider collider { get { return _gameObject.collider; } }
@@ -200,7 +196,6 @@ namespace UnityEngine
         public Camera camera { get { return _gameObject.camera; } }
         public Renderer renderer { get { return _gameObject.renderer; } }
         public Animation animation { get { return _gameObject.animation; } }
-        public ParticleEmitter particleEmitter { get { return _gameObject.particleEmitter; } }
 
         // Called on the clone after its fields were copied, for parts that keep their own state.
         internal virtual void Cloned() { }

@@ -90,7 +90,6 @@ namespace UnityEngine
     public class ControllerColliderHit
     {
         public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -98,7 +97,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Rigidbody : Component
@@ -125,8 +123,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
+        public Vector3 point;
         public Collider collider;
         public Transform transform { get { return collider ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
@@ -247,11 +244,6 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -264,18 +256,11 @@ namespace UnityEngine
                 if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > distance || d >= best) continue;
                 best = d;
                 hitInfo.collider = c;
-                hitInfo.distance = d;
                 hitInfo.point = ray.GetPoint(d);
-                Vector3 local = hitInfo.point - b.center, n = Vector3.zero;
-                int axis = 0;
-                for (int i = 1; i < 3; i++) if (Mathf.Abs(local[i]) / Mathf.Max(b.extents[i], 1e-6f) > Mathf.Abs(local[axis]) / Mathf.Max(b.extents[axis], 1e-6f)) axis = i;
-                n[axis] = Mathf.Sign(local[axis]);
-                hitInfo.normal = n;
             }
             return hitInfo.collider != null;
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
             RaycastHit hit;

@@ -127,7 +127,7 @@ namespace UnityEngine
         internal static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.started && mb.enabled && !mb.destroyed) Call(mb, message, null, false);
+                if (mb.started && mb.enabled && !mb.destroyed) Call(mb, message, null);
         }
 
         internal static void StartAll()
@@ -136,7 +136,7 @@ namespace UnityEngine
             {
                 if (mb.started) continue;
                 mb.started = true;
-                Call(mb, "Start", null, false);
+                Call(mb, "Start", null);
             }
         }
 
@@ -147,7 +147,7 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.awoken) return;
             mb.awoken = true;
-            Call(mb, "Awake", null, false);
+            Call(mb, "Awake", null);
         }
 
         internal static void AwakeTree(GameObject root)
@@ -177,11 +177,11 @@ namespace UnityEngine
         internal static void Send(GameObject go, string name, object arg)
         {
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, name, arg, false);
+                if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, name, arg);
         }
 
         /// <summary>Calls a message on a behaviour, with the argument when the method takes one.</summary>
-        internal static void Call(Component c, string name, object arg, bool sendMessage)
+        internal static void Call(Component c, string name, object arg)
         {
             MethodInfo[] methods = Methods(c.GetType(), name);
             if (methods.Length == 0) return;
@@ -267,7 +267,7 @@ namespace UnityEngine
             if (comp != null)
             {
                 if (comp is Transform) return;
-                if (messages && comp is MonoBehaviour && ((MonoBehaviour)comp).awoken) Call(comp, "OnDestroy", null, false);
+                if (messages && comp is MonoBehaviour && ((MonoBehaviour)comp).awoken) Call(comp, "OnDestroy", null);
                 comp.destroyed = true;
                 comp.gameObject.components.Remove(comp);
                 return;
@@ -278,7 +278,7 @@ namespace UnityEngine
             if (messages)
                 foreach (GameObject g in tree)
                     foreach (Component c in g.components.ToArray())
-                        if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, "OnDestroy", null, false);
+                        if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call(c, "OnDestroy", null);
             tree = new List<GameObject>(go.Tree()); // a child detached in OnDestroy stays
             foreach (GameObject g in tree)
             {

@@ -11,7 +11,7 @@ public class Mine : MonoBehaviour
 
     void Awake()
     {
-        // Needs an object tagged "Player" with BaseCharacter when Awake runs, before the first trigger.
+        // Needs an object tagged "Player" with BaseCharacter when Awake runs, before any trigger.
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<BaseCharacter>();
         Transform blinker = transform.Find("Center");
         blinkMaterial = new Material(Shader.Find("Diffuse"));

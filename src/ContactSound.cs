@@ -5,7 +5,7 @@ public class ContactSound : MonoBehaviour {
     private AudioSource myAudio;
     
 	// Use this for initialization
-	void Start()
+	void Awake()
 	{
 	    myAudio = audio;
 	}

@@ -215,7 +215,7 @@ public class ItemTests
     [Fact]
     public void EffectsDoWhatTheySay()
     {
-        Run run = Level(0, -8);
+        Run run = Level(8, -8, "M2");
         GameObject boom = Fx<Explosion>(0.5f), mess = Fx<BloodyMess>(0.5f), dry = Fx<BloodyMess>(), gone = Fx<SelfDestruct>();
         GameObject off = Fx<DisableGameObject>(), text = Fx<FloatText>(0, 17), message = Fx<MessageText>(), shell = Fx<ContactSound>(0, 19);
         Transform blood = new GameObject("Blood").transform, part = new GameObject("Part").transform;
@@ -236,6 +236,7 @@ public class ItemTests
         Assert.True(gone);
         run.Do("wait 2.4");
         Assert.False(gone);
+        run.Do("mouse 640 60", "down", "wait 8", "up");
         Assert.Empty(Engine.Errors);
     }
 }

@@ -37,7 +37,9 @@ public static class Achievements
     public static void Init()
     {
         OpenFeint.Init("Last Defender", "YOUR_PRODUCT_KEY", "YOUR_PRODUCT_SECRET", "YOUR_APP_ID", 0);
-        // Subscribe before requesting properties, so no reply arrives without a handler.
+        // Subscribe before requesting properties, so no reply arrives without a handler; once only,
+        // though Init runs on each start menu visit.
+        CallbackFetcherOpenFeint.OnAchievementPropertiesFetched -= AchievementPropsFetched;
         CallbackFetcherOpenFeint.OnAchievementPropertiesFetched += AchievementPropsFetched;
         foreach (int i in Id)
         {

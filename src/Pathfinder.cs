@@ -115,8 +115,8 @@ public class Pathfinder : MonoBehaviour
             
             for (int i = 0; i < wayPoints.Length; i++)
             {
-                // in case if target is directly source-visible
-                if(!Physics.Linecast(newPath[newPath.Count-1], source.position, mask))
+                // in case if target (after the first pass, the last point) is directly source-visible
+                if(!Physics.Linecast(newPath[firstPass ? 0 : newPath.Count-1], source.position, mask))
                 {
                     pathFinded = true;  // stop all searching - it's over
                     break;
@@ -127,8 +127,8 @@ public class Pathfinder : MonoBehaviour
                     // distance to source plus distance from target to waypoint
                     int tempShortestPath = distances[i] + (int)Vector3.Distance(newPath[0], wayPoints[i]);
                     
-                    // waypoint is visible from target and gives shorter way
-                    if (!Physics.Linecast(newPath[0], wayPoints[i], mask) && tempShortestPath < shortestPath)
+                    // waypoint is reached from source, visible from target and gives shorter way
+                    if (!Physics.Linecast(newPath[0], wayPoints[i], mask) && distances[i] > 0 && tempShortestPath < shortestPath)
                     {
                         // found shortest path to target
                         if (found)

@@ -175,8 +175,14 @@ public class SocialSample : BaseUI
 		menuButtonRect2 = menuButtonRectForButton(2);
 		
 		//Get propeties from delegate
+		CallbackFetcherProperties.OnPropertiesLoaded -= InitializeWithConfiguration;
 		CallbackFetcherProperties.OnPropertiesLoaded += InitializeWithConfiguration;
 		initializeInputValuesDictionary();
+	}
+	
+	void OnDestroy()
+	{
+		CallbackFetcherProperties.OnPropertiesLoaded -= InitializeWithConfiguration;
 	}
 	
 	private void initializeInputValuesDictionary()

@@ -17,6 +17,11 @@ public class testach : MonoBehaviour {
         Gree.Unity.CallbackFetcherOpenFeint.OnAchievementPropertiesFetched +=new Gree.Unity.CallbackFetcherOpenFeint.DeferredAchievementPropertiesLoaded(AchievementPropsFetched);
         Gree.Unity.CallbackFetcherOpenFeint.OnAchievementUnlocked += new Gree.Unity.CallbackFetcherOpenFeint.DeferredResultEventHandler(achievementUnlocked);
     }
+    void OnDestroy()
+    {
+        Gree.Unity.CallbackFetcherOpenFeint.OnAchievementPropertiesFetched -= AchievementPropsFetched;
+        Gree.Unity.CallbackFetcherOpenFeint.OnAchievementUnlocked -= achievementUnlocked;
+    }
     void OnGUI()
     {
         id = GUI.TextField(new Rect(5, 5, Screen.width - 10, 80), id);

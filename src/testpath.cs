@@ -36,7 +36,9 @@ public class testpath : MonoBehaviour
         // The first frame that finds the player only stores it.
         if (!target)
         {
-            target = GameObject.FindGameObjectWithTag("Player").transform;
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            if (player)
+                target = player.transform;
             return;
         }
 
@@ -89,8 +91,9 @@ public class testpath : MonoBehaviour
             bool hasPoint = false;
             for (int j = 0; j < wayPoints.Length; j++)
             {
-                // The search ends as soon as the last point has a clear line to this object.
-                if (!Physics.Linecast(path[path.Count - 1], myTransform.position, layerMask))
+                // The search ends as soon as the last point (in the first pass, the player) has a
+                // clear line to this object.
+                if (!Physics.Linecast(path[calculatedFirstPath ? 0 : path.Count - 1], myTransform.position, layerMask))
                 {
                     hasPath = true;
                     break;
@@ -99,10 +102,10 @@ public class testpath : MonoBehaviour
                 {
                     if (calculatedFirstPath)
                     {
-                        // The first point is the waypoint visible from the player with the lowest
-                        // reach distance plus straight leg.
+                        // The first point is the reached waypoint visible from the player with the
+                        // lowest reach distance plus straight leg.
                         int newDist = distances[j] + (int)Vector3.Distance(path[0], wayPoints[j]);
-                        if (!Physics.Linecast(path[0], wayPoints[j], layerMask) && newDist < shortestPath)
+                        if (!Physics.Linecast(path[0], wayPoints[j], layerMask) && distances[j] > 0 && newDist < shortestPath)
                         {
                             if (hasPoint)
                             {

@@ -62,6 +62,25 @@ public class PathTests
     }
 
     [Fact]
+    public void FindPathTakesNoFirstHopThatTheSourceCannotReach()
+    {
+        new Run("testpath");
+        // A corridor past the player: its far waypoint is seen from the player alone.
+        foreach (float z in new[] { 1.5f, -1.5f })
+        {
+            GameObject wall = new GameObject("Wall");
+            wall.transform.position = P(11.5f, z);
+            wall.AddComponent<BoxCollider>().size = new Vector3(6, 5, 1);
+        }
+        GameObject hidden = new GameObject("WayPoint");
+        hidden.tag = "WayPoint";
+        hidden.transform.position = P(12, 0);
+        Pathfinder finder = GameObject.Find("PathTester").AddComponent<Pathfinder>();
+        Engine.Frame();
+        Assert.Equal(new[] { P(-3, 7), P(3, 7), P(8, 0) }, finder.FindPath(GameObject.Find("Player").transform, finder.transform));
+    }
+
+    [Fact]
     public void MessagesArriveAfterTheirDelayOnceWithOneTimeAndNotAtADestroyedReceiver()
     {
         Engine.RegisterScene("messenger", () =>

@@ -35,8 +35,12 @@ public class Aligner : MonoBehaviour {
 				case Aligns.Center:
 					wp = hudCam.ScreenToWorldPoint(new Vector3(Screen.width/2, Screen.height/2, Vector3.Distance(aligner.position, hudCam.transform.position)));
 					break;
-				// TopLeft and TopRight fall here with wp at zero, so they shift the object to the
-				// world origin, not to a corner.
+				case Aligns.TopLeft:
+					wp = hudCam.ScreenToWorldPoint(new Vector3(0, Screen.height, Vector3.Distance(aligner.position, hudCam.transform.position)));
+					break;
+				case Aligns.TopRight:
+					wp = hudCam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, Vector3.Distance(aligner.position, hudCam.transform.position)));
+					break;
 				default:
 					break;
 			}

@@ -24,6 +24,10 @@ public class Controls : MonoBehaviour {
 	
 	public void Press() {
 		switch (button) {
+			case Button.Reload:
+			case Button.Recharge:
+				ControlsData.Reload = true;
+				break;
 			case Button.SwitchWeapon:
 				ControlsData.SwitchWeapon = true;
 				break;

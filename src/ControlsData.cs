@@ -22,9 +22,8 @@ public static class ControlsData {
 
 	public static int BonusCount = 0;
 	/// <summary>
-	/// Finger id of the touch driving the slider; 0 also means none, so finger 0 cannot be told
-	/// apart from no touch.
+	/// Finger id of the touch driving the slider; -1 means none.
 	/// </summary>
-	public static int LastTap = 0;
+	public static int LastTap = -1;
 	public static bool mouseDown=false;	//Status of mouse click
 }

@@ -73,6 +73,11 @@ public class ControlsManager : MonoBehaviour {
 				else SetPause(false);
 			}
 		}
+		// Key presses last one frame, which may have no physics step, so they are read here.
+		if (!ControlsData.Locked && Time.timeScale == 1) {
+			if (Input.GetKeyDown(KeyCode.R)) ControlsData.Reload = true;
+			if (Input.GetKeyDown(KeyCode.Q)) ControlsData.SwitchWeapon = true;
+		}
 	}
 	void FixedUpdate() {
 		if (ControlsData.Locked) return;
@@ -82,16 +87,16 @@ public class ControlsManager : MonoBehaviour {
 			int mask = 1024;
 			// tapOver stays false only if the slider's finger is no longer among the touches; the
 			// slider is then released after the loop.
-			bool tapOver = (ControlsData.LastTap == 0);
+			bool tapOver = (ControlsData.LastTap == -1);
 			foreach(Touch tap in taps) {
 				if (tap.fingerId == ControlsData.LastTap) tapOver = true;
 				if (tap.phase != TouchPhase.Ended && tap.phase != TouchPhase.Canceled) {
 					GUIElement go = gui.HitTest(new Vector3(tap.position.x, tap.position.y, 0));
 					if (go) {
 						Controls tst = go.GetComponent<Controls>();
-						// A button fires only on a non-moving touch and at most once per
+						// A button fires only when the touch begins and at most once per
 						// clickDelay, so holding a finger does not repeat it.
-						if (tst && lastClick+clickDelay < Time.realtimeSinceStartup && tap.phase != TouchPhase.Moved) {lastClick = Time.realtimeSinceStartup; tst.Press();}
+						if (tst && lastClick+clickDelay < Time.realtimeSinceStartup && tap.phase == TouchPhase.Began) {lastClick = Time.realtimeSinceStartup; tst.Press();}
 					}
 					else {
 						Ray ray = cam.camera.ScreenPointToRay(tap.position);
@@ -127,9 +132,6 @@ public class ControlsManager : MonoBehaviour {
 			if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow)) ControlsData.MoveVector += Vector3.right;
 			else if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow)) ControlsData.MoveVector += Vector3.left;
 			
-			if (Input.GetKeyDown(KeyCode.R)) ControlsData.Reload = true;
-			if (Input.GetKeyDown(KeyCode.Q)) ControlsData.SwitchWeapon = true;
-			
 			if (Input.GetMouseButton(0)) {
 				Controls tst;
 				GUIElement go = gui.HitTest(Input.mousePosition);
@@ -146,7 +148,7 @@ public class ControlsManager : MonoBehaviour {
 					if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask)) {
 						tst = hit.transform.gameObject.GetComponent<Controls>();
 						if (tst) {
-							tst.Press();
+							if (lastClick+clickDelay < Time.realtimeSinceStartup) { lastClick = Time.realtimeSinceStartup; tst.Press(); }
 							ControlsData.mouseDown = true;
 						}
 						else if (hit.transform.parent && hit.transform.parent.name =="ShootOverrider") {

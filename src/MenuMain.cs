@@ -301,6 +301,7 @@ public class MenuMain : MonoBehaviour
 		if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			Touches = Input.touches;
+			bool dragged = false;
 			 
 			foreach(Touch Tap in Touches)
 		   	{
@@ -316,6 +317,7 @@ public class MenuMain : MonoBehaviour
 						// as inertia.
 						scrollPosition -= new Vector2(Tap.deltaPosition.x ,0);
 						ScrollInertion = Tap.deltaPosition.x;
+						dragged = true;
 					}  
 					else if (Tap.phase == TouchPhase.Began)
 					{
@@ -325,12 +327,13 @@ public class MenuMain : MonoBehaviour
 				}
 		  	}
 			// Inertia below 1 pixel snaps to zero. Otherwise it shrinks by 1% per call, so 10
-			// becomes 9.9 and then about 9.8, and it keeps shifting the scroll position after the
-			// finger lifts.
+			// becomes 9.9 and then about 9.8, and it shifts the scroll position once no finger
+			// drags.
 			if (Math.Abs(ScrollInertion)<1)
 				ScrollInertion=0;
 			ScrollInertion*=0.99f;
-			scrollPosition = new Vector2(scrollPosition.x- ScrollInertion,0);
+			if (!dragged)
+				scrollPosition = new Vector2(scrollPosition.x- ScrollInertion,0);
 		}
 		
 		

@@ -92,8 +92,8 @@ public class Movement : MonoBehaviour
 
         // Weapon case
         GameObject firstWeapon = GameObject.FindGameObjectWithTag("Weapon");
-        // With no tagged weapon setup stops here, and weapon stays null for the rest of the
-        // script.
+        // With no tagged weapon setup stops here, and weapon and playerAnim stay null; the
+        // physics step then only moves and aims.
         if (firstWeapon == null)
         {
             return;
@@ -178,7 +178,11 @@ public class Movement : MonoBehaviour
         layerMask = ~layerMask;
 
 
-        Physics.Raycast(ray, out objectHit, Mathf.Infinity, layerMask);// will rotate if we arent overriding the touch or not touching 
+        if (!Physics.Raycast(ray, out objectHit, Mathf.Infinity, layerMask))// will rotate if we arent overriding the touch or not touching 
+        {
+            // Nothing hit: the aim point is where the ray crosses the player's height.
+            objectHit.point = ray.GetPoint((myTransform.position.y - ray.origin.y) / ray.direction.y);
+        }
         if (!ControlsData.ShootOverrided)
         {
             // Turning is skipped when the aim point is within 1 unit horizontally, which avoids
@@ -246,30 +250,32 @@ public class Movement : MonoBehaviour
         }
 
         // Reload
-        if (ControlsData.Reload)
+        if (ControlsData.Reload && weapon != null)
         {
             PreReloadWeapon(weapon);
             ControlsData.Reload = false;
         }
 
         // Reload countdown is clamped at 0 because other code tests CurReloadTime == 0 exactly.
-        if (weapon.CurReloadTime > 0f)
+        if (weapon != null && weapon.CurReloadTime > 0f)
         {
             weapon.CurReloadTime -= Time.deltaTime;
         }
 
-        if (weapon.CurReloadTime < 0f)
+        if (weapon != null && weapon.CurReloadTime < 0f)
         {
             weapon.CurReloadTime = 0f;
         }
 
         // Must run after the countdown so a finished reload loads a new magazine the same step.
-        switchCapacity(weapon);
+        if (weapon != null)
+            switchCapacity(weapon);
         // Reset control touch
         ControlsData.touched = false;
         ControlsData.ShootOverrided = false;
 
-        playerAnim.Proceed();
+        if (playerAnim != null)
+            playerAnim.Proceed();
     }
     #endregion
     
@@ -306,8 +312,9 @@ public class Movement : MonoBehaviour
             switchCapacity(weapon);
             weaponAudio.PlayOneShot(weapon.reloadSound);
         }
-
-        AmmoText.text = weapon.CurCapacityCount + "/" + weapon.CurAmmo;
+        // In mid-reload the label keeps "Reloading" until the new magazine is in.
+        else
+            AmmoText.text = weapon.CurCapacityCount + "/" + weapon.CurAmmo;
 
         return true;
     }
@@ -315,10 +322,10 @@ public class Movement : MonoBehaviour
     //reloads weapon with eject
     void PreReloadWeapon(Weapon preRealoadWeapon)
     {
-        // Ignored while a reload is running or when no spare magazines remain.
+        // Ignored while a reload is running, when no spare magazines remain or the magazine is full.
         if (preRealoadWeapon.CurReloadTime == 0)
         {
-            if (preRealoadWeapon.CurCapacityCount > 0)
+            if (preRealoadWeapon.CurCapacityCount > 0 && preRealoadWeapon.CurAmmo < preRealoadWeapon.Capacity)
             {             
                 if (weapon.ejectOnReload)
                 {                    

@@ -34,8 +34,8 @@ public class Slider : MonoBehaviour {
 	public void Release() {
 		if (!center) Start();
 		ControlsData.MoveVector = Vector3.zero;
-		// LastTap 0 marks no finger on the joystick, as ControlsManager expects.
-		ControlsData.LastTap = 0;
+		// LastTap -1 marks no finger on the joystick, as ControlsManager expects.
+		ControlsData.LastTap = -1;
 		center.position = centerPos;
 	}
 }

@@ -8,7 +8,7 @@ public class LevelPlayerTests
     static Run Level(bool android = false)
     {
         Run run = new Run("LocStart", android);
-        ControlsData.LastTap = 0;
+        ControlsData.LastTap = -1;
         ControlsData.MoveVector = Vector3.zero;
         PlayerPrefs.SetInt("MusicVolume", 40);
         run.Do("click 640 620", "click 640 620", "wait 0.1");
@@ -81,6 +81,15 @@ public class LevelPlayerTests
         Assert.InRange(Player.position.z, -1.85f, -1.8f);
         Vector3 cam = Camera.main.transform.position;
         Assert.InRange(cam.z - Player.position.z, -6.1f, -5.9f);
+
+        // With no weapon tagged, a fresh Movement still walks the player.
+        foreach (GameObject w in GameObject.FindGameObjectsWithTag("Weapon")) w.tag = "Untagged";
+        UnityEngine.Object.Destroy(Player.GetComponent<Movement>());
+        Player.gameObject.AddComponent<Movement>();
+        float x = Player.position.x;
+        run.Do("wait 0.1", "key R", "hold D 0.5");
+        Assert.True(Player.position.x > x + 0.5f);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -106,6 +115,13 @@ public class LevelPlayerTests
         Assert.Contains("guitexture WeaponPic (960,0,320,200) [HRifle]", screen);
         Assert.Contains("\"4/5\"", screen);
         Assert.Contains("[MP5]", run.Do("click 1100 100", "screen"));
+
+        // A control on the joystick layer also acts once per delay while the mouse is held.
+        GameObject.Find("Slider").AddComponent<Controls>().button = Controls.Button.UseBonus;
+        ControlsData.BonusCount = 5;
+        run.Do("wait 0.6", "mouse 188 612", "down", "wait 0.3", "up");
+        Assert.Equal(4, ControlsData.BonusCount);
+        ControlsData.BonusCount = 0;
     }
 
     [Fact]
@@ -148,8 +164,15 @@ public class LevelPlayerTests
         Assert.True(Vector3.Angle(Player.forward, Vector3.forward) < 1);
 
         run.Do("touch 3 1100 100 Began", "wait 0.02", "touch 3 1100 100 Began", "wait 0.02");
-        Assert.Contains("[HRifle]", run.Screen());
-        Assert.Contains("[MP5]", run.Do("wait 0.5", "touch 3 1100 100 Began", "wait 0.02", "screen"));
+        Assert.Contains("[HRifle]", run.Do("wait 0.5", "touch 3 1100 100 Stationary", "wait 0.02", "screen"));
+        Assert.Contains("[MP5]", run.Do("touch 3 1100 100 Began", "wait 0.02", "screen"));
+
+        // Finger 0 on open ground aims, not the joystick, and a Reload button reloads.
+        Vector3 at = Player.position;
+        run.Do("touch 0 900 300 Began", "wait 0.02", "touch 0 900 300 Moved", "wait 0.1");
+        Assert.Equal(at, Player.position);
+        GameObject.Find("SwitchWeapon").GetComponent<Controls>().button = Controls.Button.Reload;
+        Assert.Contains("\"Reloading\"", run.Do("wait 0.5", "touch 3 1100 100 Began", "wait 0.02", "screen"));
     }
 
     [Fact]

@@ -90,9 +90,9 @@ public class Cocabot : MonoBehaviour {
 		}
 		//Cocabot get latch attempt unsuccessful, hover
 		if (myState == Idle){
-			// Random.Range with ints excludes the upper bound, so this never returns 5 and the
-			// Idle clip never plays from here.
-			if(!target && !myAnim.isPlaying && Random.Range(0, 5) == 5)
+			// Random.Range with ints excludes the upper bound, so 0 to 5 are drawn and the Idle
+			// clip plays one time in six.
+			if(!target && !myAnim.isPlaying && Random.Range(0, 6) == 5)
 				myAnim.Play("Idle");
 			if(!target)
 			{
@@ -212,8 +212,11 @@ public class Cocabot : MonoBehaviour {
 			if(myAnim.IsPlaying("Compress")){
 				return;
 			}
-			// Without a target the dive is cancelled and the drone goes back through Decompress.
+			// Without a target the dive is cancelled and the drone goes back through Decompress,
+			// at its chasing speeds.
 			if(!target){
+				myAnim["Forward"].speed = animSpeed;
+				rotationSpeed = rotationSpeed * moveSpeed / suicideMoveSpeed;
 				myAudio.PlayOneShot(decompSound);
 				myAnim.Play("Decompress");
 				myState = Decompress;

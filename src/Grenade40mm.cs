@@ -54,9 +54,11 @@ public class Grenade40mm : MonoBehaviour
                 Vector3.Distance(myTransform.position, (myTransform.position + newPos)))
             && hit.collider != null && !hit.collider.isTrigger)
         {
-            // Routed through the trigger rules so mob and trigger filtering still apply.
+            // Routed through the trigger rules so mob and trigger filtering still apply; a hit they
+            // pass over doesn't stop the shell.
             OnTriggerEnter(hit.collider);
-            return;
+            if (selfDestruct)
+                return;
         }
         
         myTransform.position += newPos;

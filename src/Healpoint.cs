@@ -18,7 +18,9 @@ public class Healpoint : MonoBehaviour
 		// Looked up lazily, since the player may not exist when this object starts.
 		if (!playerHealth)
 		{
-			playerHealth = GameObject.FindGameObjectWithTag("Player").GetComponent<Health>();
+			GameObject player = GameObject.FindGameObjectWithTag("Player");
+			if (player)
+				playerHealth = player.GetComponent<Health>();
 		}
 
 		// The point is usable again once HealDelay seconds have passed since the last heal.

@@ -20,6 +20,11 @@ public class Mine : MonoBehaviour
             StartCoroutine(Blink());
     }
 
+    void OnDestroy()
+    {
+        Destroy(blinkMaterial);
+    }
+
     void OnTriggerEnter(Collider other)
     {
         if(other.tag == "Mob")

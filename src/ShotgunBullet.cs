@@ -82,9 +82,12 @@ public class ShotgunBullet : MonoBehaviour
             // Point blank applies every pellet's damage at once, with the name parsed as
             // per-pellet damage. Five pellets at 8 do 40.
             otherHealth.ApplyDamage(Convert.ToInt32(gameObject.name) * pelletCount, true);
-            // lvlStatClass may still be null if __LevelStatistic is missing.
-            lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += pelletCount;
-            lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += pelletCount;
+            // lvlStatClass stays null if __LevelStatistic is missing; then nothing is counted.
+            if(lvlStatClass)
+            {
+                lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += pelletCount;
+                lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += pelletCount;
+            }
         }
         
         Destroy(gameObject);

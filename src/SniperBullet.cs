@@ -67,12 +67,12 @@ public class SniperBullet : MonoBehaviour {
 		if (!lvlStatClass) {
 			GameObject goStatistic = GameObject.Find("__LevelStatistic");
 			if (goStatistic) lvlStatClass = goStatistic.GetComponent<LevelStatistic>();
-			lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
+			if (lvlStatClass) lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
 		}
 		Health target = other.GetComponent<Health>();
 		if (target) {
 			target.ApplyDamage(System.Convert.ToInt32(gameObject.name), true);
-			lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += 1;
+			if (lvlStatClass) lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += 1;
 			hit = true;
 		}
 		Destroy(gameObject);

@@ -82,9 +82,8 @@ public class StandartAI : MonoBehaviour
         {
             turretsAlive = false;
         }
-        turretsAlive = false;
         target = generator;
-        FindTarget();
+        StartCoroutine(FindTarget());
     }
 
 	void StartSettings()
@@ -94,8 +93,8 @@ public class StandartAI : MonoBehaviour
         if(playerGameObject)
         {
             player = playerGameObject.transform;
+            StartCoroutine(FindTarget());
         }
-		FindTarget();
 	}
 
     void Update()
@@ -114,11 +113,12 @@ public class StandartAI : MonoBehaviour
             targetFindDelay = 0;
         }
 
-        // Searches for a new target every 2 seconds instead of every frame.
+        // Searches for a new target every 2 seconds instead of every frame, 12 while the player is
+        // hidden.
         if (targetFindDelay == 0)
         {
             StartCoroutine(FindTarget());
-            targetFindDelay = 2;
+            targetFindDelay += 2;
         }
 
         if (attackDelay > 0)
@@ -146,6 +146,11 @@ public class StandartAI : MonoBehaviour
 
     private void StateMove()
     {
+        // A target turret destroyed since the last search is replaced at once.
+        if (target == null)
+        {
+            StartCoroutine(FindTarget());
+        }
         // The enemy switches to Attack once within AttackRange, but it still turns and moves for
         // the rest of this frame.
         if(Vector3.Distance(myTransform.position, target.position) <= AttackRange)
@@ -275,11 +280,12 @@ public class StandartAI : MonoBehaviour
 
         if (turretsAlive)
         {
-            Transform turretTmp = turrets[0];
+            // Starts from the turret the loop above found alive; destroyed ones are skipped.
+            Transform turretTmp = target;
 
             for (int i = 0; i < turrets.Length; i++)
             {
-                if(Vector3.Distance(myTransform.position, turrets[i].position) < Vector3.Distance(myTransform.position, turretTmp.position))
+                if(turrets[i] != null && Vector3.Distance(myTransform.position, turrets[i].position) < Vector3.Distance(myTransform.position, turretTmp.position))
                 {
                     turretTmp = turrets[i];
                 }
@@ -290,7 +296,7 @@ public class StandartAI : MonoBehaviour
         else
         {
 
-            if (CanSeePlayer())
+            if (player != null && CanSeePlayer())
             {
                 target = player;
             }

@@ -5,12 +5,13 @@ public class testbullet : MonoBehaviour {
 	AmmoData ammo;
 	Transform myTransform;
 	
-	void Awake() {
+	// Start, not Awake: the shooter sets isPlayer after Instantiate, and only player shots count.
+	void Start() {
 		GameObject goStatistic = GameObject.Find("__LevelStatistic");
 		if (goStatistic) lvlStatClass = goStatistic.GetComponent<LevelStatistic>();
-		if (lvlStatClass) lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
 		myTransform = transform;
 		ammo = gameObject.GetComponent<AmmoData>();
+		if (lvlStatClass && ammo.isPlayer) lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
 	}
 
 	void Update() {
@@ -60,12 +61,12 @@ public class testbullet : MonoBehaviour {
 		if (!lvlStatClass) {
 			GameObject goStatistic = GameObject.Find("__LevelStatistic");
 			if (goStatistic) lvlStatClass = goStatistic.GetComponent<LevelStatistic>();
-			lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
+			if (lvlStatClass) lvlStatClass.GetLevelStat("ShotsPerformed").BaseValue += 1;
 		}
 		Health target = other.GetComponent<Health>();
 		if (target) {
 			target.ApplyDamage(System.Convert.ToInt32(gameObject.name), true);
-			lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += 1;
+			if (lvlStatClass) lvlStatClass.GetLevelStat("ShotsAccurate").BaseValue += 1;
 		}
 		Destroy(gameObject);
 	}

@@ -184,6 +184,14 @@ public class ItemTests
         Assert.Equal(40, close.CurrentHealth);
         Assert.DoesNotContain("Pellet", screen);
         Assert.Equal(12, Stat("ShotsPerformed"));
+
+        // With no level statistic point-blank shots still hit and are gone, the rifle's too.
+        Object.DestroyImmediate(GameObject.Find("__LevelStatistic"));
+        Object.DestroyImmediate(close.gameObject);
+        close = Mob(8, -6.7f, 1000);
+        run.Do("wait 2.5", "click 640 60", "key Q", "wait 0.1", "click 640 60", "wait 0.1");
+        Assert.Equal(1000 - 60 - 60, close.CurrentHealth);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -201,6 +209,12 @@ public class ItemTests
         run.Do("wait 3", "click 640 700", "wait 2");
         Assert.False(trace);
         Assert.Equal(new[] { 2, 1 }, new[] { Stat("ShotsPerformed"), Stat("ShotsAccurate") });
+
+        // A mob's grenade flies on through mobs and explodes at its range.
+        GameObject shell = (GameObject)Object.Instantiate(GameObject.FindGameObjectWithTag("Weapon").GetComponent<Weapon>().bullet, new Vector3(8, 16, -5), Quaternion.identity);
+        shell.GetComponent<AmmoData>().SetAmmoData(shell.transform.position, 6, 20, 10, 10, false);
+        run.Do("wait 1");
+        Assert.False(shell);
     }
 
     static GameObject Fx<T>(float clip = 0, float y = 0) where T : Component

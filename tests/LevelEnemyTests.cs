@@ -74,21 +74,33 @@ public class LevelEnemyTests : IDisposable
         Health turret = Find("Turret");
         Wall(new Vector3(5, 16, -11.5f), new Vector3(1, 4, 17));
         Health ghoul = Spawn("Ghoul", -20, 0), hunter = Spawn("Hunter", 16, -20), wrecker = Spawn("Wrecker", -16, 10);
-        Health brute = Spawn("Brute", 20, -4), hidden = Spawn("Brute", -12, -12);
+        Health brute = Spawn("Brute", 20, -4);
         run.Do("wait 10");
         // Each stops in reach: MobAi 1 from the target's bounds, StandartAI 2.5 from its centre.
+        // The Brute takes the nearest turret while one stands.
         Assert.InRange(Gap(ghoul, generator), 1.9f, 3.1f);
         Assert.InRange(Gap(wrecker, turret), 1, 2.6f);
         Assert.InRange(Gap(hunter, player), 0.7f, 3.5f);
-        Assert.InRange(Gap(brute, player), 0.7f, 2.5f);
-        Assert.InRange(Gap(hidden, generator), 1.9f, 2.5f);
+        Health other = Tagged("Turret").Select(t => t.GetComponent<Health>()).Single(t => t != turret);
+        Assert.InRange(Gap(brute, other), 0.7f, 2.5f);
         Assert.All(new[] { ghoul, hunter, wrecker }, m => Assert.Equal(16, m.transform.position.y, 1));
         Assert.InRange(generator.CurrentHealth, 850, 980);
         Assert.InRange(turret.CurrentHealth, 150, 290);
+        Assert.True(other.CurrentHealth < other.maxHealth);
         Assert.InRange(player.CurrentHealth, 100000 - 300, 100000 - 30);
 
+        // With no turret left a Brute takes the player in sight, else the generator.
         foreach (GameObject go in Tagged("Turret").Concat(Tagged("Mob"))) Object.DestroyImmediate(go);
+        brute = Spawn("Brute", 20, -4);
+        Health hidden = Spawn("Brute", -12, -12);
+        run.Do("wait 10");
+        Assert.InRange(Gap(brute, player), 0.7f, 2.5f);
+        Assert.InRange(Gap(hidden, generator), 1.9f, 2.5f);
+
+        foreach (GameObject go in Tagged("Mob")) Object.DestroyImmediate(go);
         player._curHealth = 110;
+        LevelStatistic stats = GameObject.Find("__LevelStatistic").GetComponent<LevelStatistic>();
+        int shots = stats.GetLevelStat("ShotsPerformed").BaseValue;
         Animation bot = Spawn("Cocabot", 10, -28).GetComponentInChildren<Animation>();
         run.Do("wait 0.1");
         Assert.True(bot.IsPlaying("Compress"));
@@ -98,6 +110,14 @@ public class LevelEnemyTests : IDisposable
         Assert.Contains("object Explosion(Clone)", seen);
         Assert.Empty(Tagged("Mob"));
         Assert.InRange(player.CurrentHealth, 110 - 40 - 10, 110 - 25);
+        // The drone's shots are not the player's.
+        Assert.Equal(shots, stats.GetLevelStat("ShotsPerformed").BaseValue);
+
+        // With no player left the Brute still searches, and walks to the generator.
+        hidden = Spawn("Brute", -12, -12);
+        Object.DestroyImmediate(player.gameObject);
+        run.Do("wait 8");
+        Assert.InRange(Gap(hidden, generator), 1.9f, 2.5f);
         Assert.Empty(Engine.Errors);
     }
 

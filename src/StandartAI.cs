@@ -41,8 +41,8 @@ public class StandartAI : MonoBehaviour
 
 
     /// <summary>
-    /// The target starts as the generator, so StateMove has a position to walk to before any search
-    /// has run.
+    /// The target starts as the generator, and the search at the end of Start then picks the first
+    /// target.
     /// </summary>
     void Start()
     {

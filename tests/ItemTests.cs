@@ -11,7 +11,8 @@ public class ItemTests
     {
         Run run = new Run("LocStart", android);
         PlayerPrefs.SetString("WeaponSlot1", slot1);
-        ControlsData.LastTap = ControlsData.CurBonus = 0;
+        ControlsData.LastTap = -1;
+        ControlsData.CurBonus = 0;
         ControlsData.BonusCount = 0;
         ControlsData.MoveVector = Vector3.zero;
         Scenes.Level("Calm", new[] { Scenes.WaveEntry(0, 0, 0, 0, ""), Scenes.WaveEntry(1e6f, 1e6f, 0, 0, "") });

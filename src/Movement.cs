@@ -304,7 +304,7 @@ public class Movement : MonoBehaviour
         _lastAttack = 0.0f;
 
         // A weapon switched in mid-reload restarts its full reload time without the reload-speed
-        // bonus.
+        // bonus, and its label keeps "Reloading" until the new magazine is in.
         if (weapon.CurReloadTime > 0)
         {
             weapon.CurReloadTime = weapon.ReloadSpeed;
@@ -312,7 +312,6 @@ public class Movement : MonoBehaviour
             switchCapacity(weapon);
             weaponAudio.PlayOneShot(weapon.reloadSound);
         }
-        // In mid-reload the label keeps "Reloading" until the new magazine is in.
         else
             AmmoText.text = weapon.CurCapacityCount + "/" + weapon.CurAmmo;
 
